@@ -1,0 +1,46 @@
+using PROJECT.Scripts;
+using UnityEngine;
+
+public class ChestCells : MonoBehaviour
+{
+	public MyId[] myIdScripts;
+
+	public Interactions actionsScript;
+
+	private Chest chest;
+
+	/// <summary>
+	/// Binds each UI cell to the chest slot with the same index, so the chest needs at least as
+	/// many slots as there are cells.
+	/// </summary>
+	public void OpenChest()
+	{
+		chest = actionsScript.chest;
+		int index = 0;
+		MyId[] cells = myIdScripts;
+		foreach (MyId myId in cells)
+		{
+			myId.slot = chest.slots[index];
+			myId.enabled = true;
+			index++;
+		}
+		MyIdEnable();
+	}
+
+	public void MyIdEnable()
+	{
+		int index = 0;
+		MyId[] cells = myIdScripts;
+		foreach (MyId myId in cells)
+		{
+			myId.enabled = true;
+			myId.SetID_in_that_cell();
+			index++;
+		}
+	}
+
+	public void SaveData()
+	{
+		chest.SaveData();
+	}
+}

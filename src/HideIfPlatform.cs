@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class HideIfPlatform : MonoBehaviour
+{
+    public bool hideOnAndroid;
+    public bool hideOnIphone;
+
+    void Start()
+    {
+        gameObject.SetActive(!hideOnAndroid);
+    }
+}
