@@ -2338,7 +2338,7 @@ public class SaveLoadManager : MonoBehaviour
                 checkSupports = true;
             }
 
-            if (i == stairsIds.Count)
+            if (i == stairsIds.Count - 1)
                 Save(3);
         }
 
@@ -2354,7 +2354,7 @@ public class SaveLoadManager : MonoBehaviour
                 checkSupports = true;
             }
 
-            if (i == ceilsIds.Count)
+            if (i == ceilsIds.Count - 1)
                 Save(4);
         }
 
@@ -2372,7 +2372,7 @@ public class SaveLoadManager : MonoBehaviour
                 checkSupports = true;
             }
 
-            if (i == wallsPids.Count)
+            if (i == wallsPids.Count - 1)
                 Save(1);
         }
 
@@ -2386,7 +2386,7 @@ public class SaveLoadManager : MonoBehaviour
                 checkSupports = true;
             }
 
-            if (i == columnsPids.Count)
+            if (i == columnsPids.Count - 1)
                 Save(9);
         }
 
@@ -2399,7 +2399,7 @@ public class SaveLoadManager : MonoBehaviour
                 i--;
             }
 
-            if (i == spikesPids.Count)
+            if (i == spikesPids.Count - 1)
                 Save(12);
         }
 
@@ -2413,7 +2413,7 @@ public class SaveLoadManager : MonoBehaviour
                 checkSupports = true;
             }
 
-            if (i == doorsPids.Count)
+            if (i == doorsPids.Count - 1)
                 Save(2);
         }
 
@@ -2427,7 +2427,7 @@ public class SaveLoadManager : MonoBehaviour
                 checkSupports = true;
             }
 
-            if (i == windowsPids.Count)
+            if (i == windowsPids.Count - 1)
                 Save(8);
         }
 
@@ -2445,7 +2445,7 @@ public class SaveLoadManager : MonoBehaviour
                 i--;
             }
 
-            if (i == furnaceT.Count)
+            if (i == furnaceT.Count - 1)
                 Save(6);
         }
 
@@ -2461,7 +2461,7 @@ public class SaveLoadManager : MonoBehaviour
                 i--;
             }
 
-            if (i == floorTorchT.Count)
+            if (i == floorTorchT.Count - 1)
                 Save(14);
         }
 
@@ -2474,7 +2474,7 @@ public class SaveLoadManager : MonoBehaviour
                 i--;
             }
 
-            if (i == chestsT.Count)
+            if (i == chestsT.Count - 1)
                 Save(7);
         }
 
@@ -2487,7 +2487,7 @@ public class SaveLoadManager : MonoBehaviour
                 i--;
             }
 
-            if (i == netT.Count)
+            if (i == netT.Count - 1)
                 Save(15);
         }
 
@@ -2500,7 +2500,7 @@ public class SaveLoadManager : MonoBehaviour
                 i--;
             }
 
-            if (i == bedsT.Count)
+            if (i == bedsT.Count - 1)
                 Save(16);
         }
 
@@ -2513,7 +2513,7 @@ public class SaveLoadManager : MonoBehaviour
                 i--;
             }
 
-            if (i == tablesT.Count)
+            if (i == tablesT.Count - 1)
                 Save(17);
         }
 
@@ -2536,7 +2536,7 @@ public class SaveLoadManager : MonoBehaviour
                 i--;
             }
 
-            if (i == palmBoxT.Count)
+            if (i == palmBoxT.Count - 1)
                 Save(11);
         }
 
@@ -2555,7 +2555,7 @@ public class SaveLoadManager : MonoBehaviour
                 i--;
             }
 
-            if (i == watermakerT.Count)
+            if (i == watermakerT.Count - 1)
                 Save(5);
         }
 
@@ -2902,6 +2902,7 @@ public class SaveLoadManager : MonoBehaviour
             palmBoxSeed[i] = pb.gotSeeds;
             palmBoxWet[i] = pb.wet;
             palmBoxAnimTime[i] = pb.currAnimTime;
+            pb.Save();
 
             i++;
         }

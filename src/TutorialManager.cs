@@ -213,6 +213,7 @@ public class TutorialManager : MonoBehaviour
             i++;
             if (i == 5) { break; }
         }
+        i = 0;
         foreach (Toggle build in buildToggles)
         {
             build.interactable = true;

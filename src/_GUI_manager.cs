@@ -197,7 +197,6 @@ public class GUI_manager : MonoBehaviour {
             FastInventoryPanel_in_inventory.SetActive (false);
             BlackScreen_Hide ();
         }
-        // BlockRaycast has an empty body, so input is not paused during the animation.
         BlockRaycast ();
     }
 
@@ -403,6 +402,7 @@ public class GUI_manager : MonoBehaviour {
     }
 
     void BlockRaycast () {
+        StartCoroutine (BlokRaycast ());
     }
 
     /// <summary>

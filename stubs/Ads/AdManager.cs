@@ -1,0 +1,36 @@
+// Stands in for CyneVik.Ads.AdManager, the ad helper. No ad can be shown here.
+using System;
+using UnityEngine;
+
+namespace CyneVik.Ads
+{
+    public class AdManager
+    {
+        static AdManager instance;
+
+        public static AdManager Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    instance = new AdManager();
+                }
+                return instance;
+            }
+        }
+
+        /// <summary>
+        /// Logs the request, then reports failure to onFailed when one is given. onDone is never
+        /// called, as no ad is watched.
+        /// </summary>
+        public void ShowRewarded(Action onDone, Action onFailed)
+        {
+            Debug.Log("AdManager: rewarded ad asked, none can be shown");
+            if (onFailed != null)
+            {
+                onFailed();
+            }
+        }
+    }
+}

@@ -1,0 +1,22 @@
+// Part of the plain stand-in for the Unity engine's math types (own code, written from the callers).
+namespace UnityEngine
+{
+	/// <summary>
+	/// A half line from origin along direction, which is kept normalized.
+	/// </summary>
+	public struct Ray
+	{
+		Vector3 m_Direction;
+
+		public Ray(Vector3 origin, Vector3 direction)
+		{
+			this.origin = origin;
+			m_Direction = direction.normalized;
+		}
+
+		public Vector3 origin { get; set; }
+		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
+
+		public Vector3 GetPoint(float distance) { return origin + m_Direction * distance; }
+	}
+}
