@@ -26,7 +26,7 @@ public class CheckSupports : MonoBehaviour
 	public void CheckNow()
 	{
 		checkNow = false;
-		GameObject[] rafts = GameObject.FindGameObjectsWithTag("Raft");
+		GameObject[] rafts = GameObject.FindGameObjectsWithTag("Ceil");
 		GameObject[] raftObjects = rafts;
 		foreach (GameObject raft in raftObjects)
 		{

@@ -942,7 +942,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in floorsT)
+            foreach (Transform HIHI in floorsT.ToArray())
             {
                 // The stored y and rotation are not used: floors always sit at height 1 and are
                 // turned 25 degrees, and only x and z come from the save.
@@ -966,7 +966,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in wallsT)
+            foreach (Transform HIHI in wallsT.ToArray())
             {
                 int j = 0;
                 GameObject wall = Instantiate(prefabs[1]);
@@ -1061,7 +1061,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in columnsT)
+            foreach (Transform HIHI in columnsT.ToArray())
             {
                 int j = 0;
                 GameObject column = Instantiate(prefabs[9]);
@@ -1111,7 +1111,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in spikesT)
+            foreach (Transform HIHI in spikesT.ToArray())
             {
                 int j = 0;
                 GameObject spikes = Instantiate(prefabs[12]);
@@ -1138,7 +1138,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HI in netT)
+            foreach (Transform HI in netT.ToArray())
             {
                 int j = 0;
                 GameObject net = Instantiate(prefabs[15]);
@@ -1165,7 +1165,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HI in bedsT)
+            foreach (Transform HI in bedsT.ToArray())
             {
                 int j = 0;
                 GameObject bed = Instantiate(prefabs[16]);
@@ -1214,7 +1214,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HI in tablesT)
+            foreach (Transform HI in tablesT.ToArray())
             {
                 int j = 0;
                 GameObject table = Instantiate(prefabs[17]);
@@ -1263,7 +1263,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in doorsT)
+            foreach (Transform HIHI in doorsT.ToArray())
             {
                 int j = 0;
                 GameObject door = Instantiate(prefabs[2]);
@@ -1330,7 +1330,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in windowsT)
+            foreach (Transform HIHI in windowsT.ToArray())
             {
                 int j = 0;
                 GameObject window = Instantiate(prefabs[8]);
@@ -1397,7 +1397,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in watermakerT)
+            foreach (Transform HIHI in watermakerT.ToArray())
             {
                 int j = 0;
                 GameObject newMaker = Instantiate(prefabs[5]);
@@ -1480,7 +1480,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in furnaceT)
+            foreach (Transform HIHI in furnaceT.ToArray())
             {
                 int j = 0;
                 GameObject newPlace = Instantiate(prefabs[6]);
@@ -1559,7 +1559,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HI in palmBoxT)
+            foreach (Transform HI in palmBoxT.ToArray())
             {
                 int j = 0;
                 GameObject box = Instantiate(prefabs[11]);
@@ -1635,7 +1635,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in floorTorchT)
+            foreach (Transform HIHI in floorTorchT.ToArray())
             {
                 int j = 0;
                 GameObject newPlace = Instantiate(prefabs[14]);
@@ -1710,7 +1710,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in chestsT)
+            foreach (Transform HIHI in chestsT.ToArray())
             {
                 int j = 0;
                 GameObject newChest = Instantiate(prefabs[7]);
@@ -1790,9 +1790,9 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in stairsT)
+            foreach (Transform HIHI in stairsT.ToArray())
             {
-                if (HIHI.gameObject.name == "Easy Save 2 Loaded Component")
+                if (stairsT[i].gameObject.name == "Easy Save 2 Loaded Component")
                 {
                     int j = 0;
                     GameObject floorStairs = Instantiate(prefabs[3]);
@@ -1867,9 +1867,9 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in ceilsT)
+            foreach (Transform HIHI in ceilsT.ToArray())
             {
-                if (HIHI.gameObject.name == "Easy Save 2 Loaded Component")
+                if (ceilsT[i].gameObject.name == "Easy Save 2 Loaded Component")
                 {
                     int j = 0;
                     GameObject ceils = Instantiate(prefabs[4]);
@@ -2016,7 +2016,6 @@ public class SaveLoadManager : MonoBehaviour
         stairsT[index] = floorStairs.transform;
         stairsF[index] = floorStairs.GetComponent<Floor>();
         floorStairs.GetComponent<Floor>().id = stairsIds[index];
-        stairsIds[index] = floorStairs.GetComponent<Floor>().id;
     }
 
     /// <summary>
@@ -2082,7 +2081,6 @@ public class SaveLoadManager : MonoBehaviour
         ceilsT[index] = ceils.transform;
         ceilsF[index] = ceils.GetComponent<Floor>();
         ceils.GetComponent<Floor>().id = ceilsIds[index];
-        ceilsIds[index] = ceils.GetComponent<Floor>().id;
     }
 
     /// <summary>

@@ -100,8 +100,8 @@ namespace UnityEngine
                     if (t2 < far) far = t2;
                     missed = near > far;
                 }
-                if (missed || near >= hitInfo.distance) continue;
-                Vector3 n = axis == 0 ? new Vector3(sign, 0, 0) : axis == 1 ? new Vector3(0, sign, 0) : axis == 2 ? new Vector3(0, 0, sign) : -d;
+                if (missed || axis < 0 || near >= hitInfo.distance) continue;
+                Vector3 n = axis == 0 ? new Vector3(sign, 0, 0) : axis == 1 ? new Vector3(0, sign, 0) : new Vector3(0, 0, sign);
                 hitInfo = new RaycastHit { point = origin + direction * near, normal = rot * n, distance = near, collider = c };
             }
             return hitInfo.collider != null;
