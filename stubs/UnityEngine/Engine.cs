@@ -20,8 +20,12 @@ namespace UnityEngine
             Engine.scenes[buildIndex] = new KeyValuePair<string, Action>(name, build);
         }
 
-        /// <summary>Unloads every object and builds the scene at once, as loading the player does.</summary>
-        public static void LoadScene(int buildIndex) { Engine.Load(buildIndex); }
+        /// <summary>Unloads every object and builds the scene at once, as starting the player does.</summary>
+        public static void LoadScene(int buildIndex)
+        {
+            Engine.quit = false;
+            Engine.Load(buildIndex);
+        }
 
         /// <summary>Runs one frame that lasts deltaTime seconds.</summary>
         public static void Frame(float deltaTime) { Engine.Frame(deltaTime); }
@@ -93,7 +97,7 @@ namespace UnityEngine
 
             foreach (Behaviour b in behaviours.ToArray())
             {
-                if (b && b.enableCalled && !b.started)
+                if (b && b.enableCalled && !b.started && Runs(b))
                 {
                     b.started = true;
                     Call(b, "Start", null);
@@ -118,7 +122,7 @@ namespace UnityEngine
 
         static void Each(string message)
         {
-            foreach (Behaviour b in behaviours.ToArray()) if (b && b.enableCalled && b.started) Call(b, message, null);
+            foreach (Behaviour b in behaviours.ToArray()) if (b && b.enableCalled && b.started && Runs(b)) Call(b, message, null);
         }
 
         static void Resume(Type phase)
