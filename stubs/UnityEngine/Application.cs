@@ -27,7 +27,7 @@ namespace UnityEngine
             get
             {
                 string path = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-                if (string.IsNullOrEmpty(path)) path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "RaftGame");
+                if (string.IsNullOrEmpty(path)) path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GameSaves");
                 Directory.CreateDirectory(path);
                 return path;
             }
