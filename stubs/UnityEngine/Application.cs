@@ -63,7 +63,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Application.Log(message + "", "", LogType.Log); }
-        public static void LogWarning(object message) { Application.Log(message + "", "", LogType.Warning); }
         public static void LogError(object message) { Application.Log(message + "", "", LogType.Error); }
         public static void LogException(Exception e) { Application.Log(e.GetType().Name + ": " + e.Message, e.StackTrace, LogType.Exception); }
     }

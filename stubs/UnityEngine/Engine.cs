@@ -88,7 +88,6 @@ namespace UnityEngine
         {
             if (pendingScene >= 0) Load(pendingScene);
             frame++;
-            Time.unscaledDeltaTime = deltaTime;
             Time.deltaTime = deltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.realtimeSinceStartup += deltaTime;
@@ -325,7 +324,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         public static float timeScale = 1f;
     }

@@ -16,8 +16,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
@@ -148,7 +146,6 @@ namespace UnityEngine
 
         public bool CompareTag(string value) { return owner.tag == value; }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
 
         public void SendMessage(string methodName, object value = null) { owner.SendMessage(methodName, value); }
