@@ -6,19 +6,7 @@ namespace CyneVik.Ads
 {
     public class AdManager
     {
-        static AdManager instance;
-
-        public static AdManager Instance
-        {
-            get
-            {
-                if (instance == null)
-                {
-                    instance = new AdManager();
-                }
-                return instance;
-            }
-        }
+        public static readonly AdManager Instance = new AdManager();
 
         /// <summary>
         /// Logs the request, then reports failure to onFailed when one is given. onDone is never

@@ -15,8 +15,7 @@ public class SingletonPrefab<T> : MonoBehaviour where T : MonoBehaviour
         {
             if (instance == null)
             {
-                T[] found = FindObjectsOfType<T>();
-                instance = found.Length > 0 ? found[0] : new GameObject(typeof(T).Name).AddComponent<T>();
+                instance = FindObjectOfType<T>() ?? new GameObject(typeof(T).Name).AddComponent<T>();
             }
             return instance;
         }

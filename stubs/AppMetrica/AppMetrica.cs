@@ -4,19 +4,7 @@ using UnityEngine;
 
 public class AppMetrica
 {
-    static AppMetrica instance;
-
-    public static AppMetrica Instance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                instance = new AppMetrica();
-            }
-            return instance;
-        }
-    }
+    public static readonly AppMetrica Instance = new AppMetrica();
 
     /// <summary>
     /// Logs the event as "AppMetrica: name {key=value, ...}".

@@ -1,6 +1,6 @@
 // Stands in for Easy Save 2 (ES2), the save store the game keeps all its data in. This is a small
 // working replacement: every key lives in one JSON file, "<Application.persistentDataPath>/es2.json",
-// read afresh on every call, so a later run or scene load sees what an earlier one wrote.
+// read once and written on every change, so a later run or scene load sees what an earlier one wrote.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,6 +25,9 @@ public static class ES2
     {
         NumberHandling = JsonNumberHandling.AllowNamedFloatingPointLiterals
     };
+
+    static string readPath;
+    static JsonObject keys;
 
     static string FilePath
     {
@@ -68,18 +71,21 @@ public static class ES2
         WriteAll(all);
     }
 
+    /// <summary>
+    /// The keys of the current save file, read once; every change is written through at once.
+    /// </summary>
     static JsonObject ReadAll()
     {
-        if (!File.Exists(FilePath))
+        if (readPath != FilePath)
         {
-            return new JsonObject();
+            readPath = FilePath;
+            keys = File.Exists(readPath) ? JsonNode.Parse(File.ReadAllText(readPath)).AsObject() : new JsonObject();
         }
-        return JsonNode.Parse(File.ReadAllText(FilePath)).AsObject();
+        return keys;
     }
 
     static void WriteAll(JsonObject all)
     {
-        Directory.CreateDirectory(Application.persistentDataPath);
         File.WriteAllText(FilePath, all.ToJsonString());
     }
 

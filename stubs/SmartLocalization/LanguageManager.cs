@@ -4,19 +4,7 @@ namespace SmartLocalization
 {
     public class LanguageManager
     {
-        static LanguageManager instance;
-
-        public static LanguageManager Instance
-        {
-            get
-            {
-                if (instance == null)
-                {
-                    instance = new LanguageManager();
-                }
-                return instance;
-            }
-        }
+        public static readonly LanguageManager Instance = new LanguageManager();
 
         /// <summary>
         /// The code last passed to ChangeLanguage, such as "ru" or "en"; null before the first change.

@@ -102,12 +102,10 @@ namespace UnityEngine
                     Call(b, "Start", null);
                 }
             }
-            Each("FixedUpdate");
             Physics.UpdateTriggers();
             Resume(typeof(WaitForFixedUpdate));
             Each("Update");
             Resume(null);
-            Each("LateUpdate");
             Camera.RenderAll();
             Resume(typeof(WaitForEndOfFrame));
             foreach (KeyValuePair<Object, float> pair in destroyQueue.ToArray())

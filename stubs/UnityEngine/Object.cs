@@ -71,8 +71,7 @@ namespace UnityEngine
         public static Object Instantiate(Object original)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null) return original.CloneAsset();
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = CloneHierarchy(source, null, map);
             copy.name = source.name + "(Clone)";
@@ -82,14 +81,6 @@ namespace UnityEngine
             }
             Engine.Refresh(copy);
             return map[original];
-        }
-
-        /// <summary>Copy of an object that is not part of a scene, such as a material.</summary>
-        internal virtual Object CloneAsset()
-        {
-            Object copy = (Object)MemberwiseClone();
-            copy.name = name + "(Clone)";
-            return copy;
         }
 
         static GameObject CloneHierarchy(GameObject source, Transform parent, Dictionary<Object, Object> map)

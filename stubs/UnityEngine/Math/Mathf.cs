@@ -12,42 +12,13 @@ namespace UnityEngine
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float Epsilon = float.Epsilon;
 
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
-		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
-		public static int Max(int a, int b) { return a > b ? a : b; }
-
-		// No values gives 0.
-		public static float Min(params float[] values)
-		{
-			if (values.Length == 0)
-				return 0f;
-			float m = values[0];
-			foreach (float v in values)
-				m = Min(m, v);
-			return m;
-		}
-
-		public static float Max(params float[] values)
-		{
-			if (values.Length == 0)
-				return 0f;
-			float m = values[0];
-			foreach (float v in values)
-				m = Max(m, v);
-			return m;
-		}
 
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
-		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
-
-		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float InverseLerp(float a, float b, float value) { return a != b ? Clamp01((value - a) / (b - a)) : 0f; }
 
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
@@ -59,35 +30,20 @@ namespace UnityEngine
 		// Wraps t into [0, length), e.g. Repeat(370, 360) is 10 and Repeat(-10, 360) is 350.
 		public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
 
-		public static float DeltaAngle(float current, float target)
-		{
-			float d = Repeat(target - current, 360f);
-			return d > 180f ? d - 360f : d;
-		}
-
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Tan(float f) { return (float)Math.Tan(f); }
 		public static float Asin(float f) { return (float)Math.Asin(f); }
-		public static float Acos(float f) { return (float)Math.Acos(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
-		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		// Halves go to the even neighbour, as in the engine.
-		public static float Round(float f) { return (float)Math.Round(f); }
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 
 		// 1 for zero as well.
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
-
-		public static bool Approximately(float a, float b)
-		{
-			return Abs(b - a) < Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8f);
-		}
 	}
 }

@@ -114,15 +114,6 @@ namespace UnityEngine
 			return new Quaternion((f.x + r.z) / t, (f.y + u.z) / t, 0.25f * t, (r.y - u.x) / t);
 		}
 
-		/// <summary>
-		/// The angle in degrees between two rotations.
-		/// </summary>
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Mathf.Min(Mathf.Abs(Dot(a, b)), 1f);
-			return d > 1f - 1e-6f ? 0f : Mathf.Acos(d) * 2f * Mathf.Rad2Deg;
-		}
-
 		static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
 		// a * b turns by b first, then by a.

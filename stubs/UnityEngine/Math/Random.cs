@@ -2,14 +2,11 @@
 namespace UnityEngine
 {
 	/// <summary>
-	/// The engine's shared random numbers, drawn from one System.Random; InitState makes a run
-	/// repeatable.
+	/// The engine's shared random numbers, drawn from one System.Random.
 	/// </summary>
 	public static class Random
 	{
-		static System.Random rng = new System.Random();
-
-		public static void InitState(int seed) { rng = new System.Random(seed); }
+		static readonly System.Random rng = new System.Random();
 
 		// From 0 to 1.
 		public static float value => (float)rng.NextDouble();

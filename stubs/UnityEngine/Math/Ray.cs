@@ -16,7 +16,5 @@ namespace UnityEngine
 
 		public Vector3 origin { get; set; }
 		public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
-
-		public Vector3 GetPoint(float distance) { return origin + m_Direction * distance; }
 	}
 }

@@ -7,8 +7,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
-        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        readonly Dictionary<string, Color[]> colorArrays = new Dictionary<string, Color[]>();
 
         /// <summary>The renderer this material was made for by Renderer.material, if any.</summary>
         internal Renderer instanceOf;
@@ -23,11 +21,7 @@ namespace UnityEngine
             shader = source.shader;
             floats = new Dictionary<string, float>(source.floats);
             vectors = new Dictionary<string, Vector4>(source.vectors);
-            textures = new Dictionary<string, Texture>(source.textures);
-            colorArrays = new Dictionary<string, Color[]>(source.colorArrays);
         }
-
-        internal override Object CloneAsset() { return new Material(this) { name = name + "(Clone)" }; }
 
         public Color color
         {
@@ -44,10 +38,8 @@ namespace UnityEngine
         public void SetColor(string name, Color value) { vectors[name] = value; }
         public Color GetColor(string name) { return GetVector(name); }
 
-        public void SetTexture(string name, Texture value) { textures[name] = value; }
-        public Texture GetTexture(string name) { return textures.TryGetValue(name, out Texture t) ? t : null; }
-
-        public void SetColorArray(string name, Color[] values) { colorArrays[name] = (Color[])values.Clone(); }
-        public Color[] GetColorArray(string name) { return colorArrays.TryGetValue(name, out Color[] c) ? (Color[])c.Clone() : null; }
+        // Textures and colour arrays are only drawn with, and nothing draws here.
+        public void SetTexture(string name, Texture value) { }
+        public void SetColorArray(string name, Color[] values) { }
     }
 }

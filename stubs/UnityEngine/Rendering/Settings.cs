@@ -1,7 +1,7 @@
 // Part of the plain stand-in for the Unity engine (rendering state): quality and render settings; own code written from the callers.
 namespace UnityEngine
 {
-    public enum AnisotropicFiltering { Disable, Enable, ForceEnable }
+    public enum AnisotropicFiltering { Disable, Enable }
 
     public static class QualitySettings
     {

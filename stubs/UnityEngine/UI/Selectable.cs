@@ -78,22 +78,20 @@ namespace UnityEngine.UI
 
         public bool allowSwitchOff;
 
-        public void RegisterToggle(Toggle toggle)
+        internal void RegisterToggle(Toggle toggle)
         {
             if (!toggles.Contains(toggle)) toggles.Add(toggle);
         }
 
-        public void UnregisterToggle(Toggle toggle) { toggles.Remove(toggle); }
+        internal void UnregisterToggle(Toggle toggle) { toggles.Remove(toggle); }
 
-        public void NotifyToggleOn(Toggle toggle)
+        internal void NotifyToggleOn(Toggle toggle)
         {
             foreach (Toggle other in toggles.ToArray())
             {
                 if (other != toggle) other.isOn = false;
             }
         }
-
-        public bool AnyTogglesOn() { return toggles.Exists(t => t.isOn); }
 
         internal bool AnyOtherOn(Toggle toggle) { return toggles.Exists(t => t != toggle && t.isOn); }
 
