@@ -36,6 +36,19 @@ public class WorldTests : GameTest
         return box;
     }
 
+    /// <summary>
+    /// Noon of day 3, with rain rolled from start to end o'clock and the clouds at cloudiness.
+    /// </summary>
+    static void RainAtNoon(int start, int end, float cloudiness)
+    {
+        Wm.days = 3;
+        Wm.rain = true;
+        Wm.rainStart = start;
+        Wm.rainEnd = end;
+        Wm.cycle = 12f;
+        Wm.cloudiness = cloudiness;
+    }
+
     static void Near(Vector3 expected, Vector3 actual)
     {
         Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual);
@@ -110,12 +123,7 @@ public class WorldTests : GameTest
     public void RainFadesInWithItsObjectsAndOut()
     {
         Load();
-        Wm.days = 3;
-        Wm.rain = true;
-        Wm.rainStart = 12;
-        Wm.rainEnd = 14;
-        Wm.cycle = 12f;
-        Wm.cloudiness = 0.69f;
+        RainAtNoon(12, 14, 0.69f);
         Run(3f);
         Assert.True(Wm.rainy);
         Assert.InRange(Wm.cloudiness, 0.7f, 0.75f);
@@ -204,12 +212,7 @@ public class WorldTests : GameTest
         {
             Place(4, 2.5f);
         }
-        Wm.days = 3;
-        Wm.rain = true;
-        Wm.rainStart = 0;
-        Wm.rainEnd = 23;
-        Wm.cycle = 12f;
-        Wm.cloudiness = 0.85f;
+        RainAtNoon(0, 23, 0.85f);
         Run(Frame);
         WaterMaker maker = piece.GetComponentInChildren<WaterMaker>();
         WallTorchController wall = piece.GetComponent<WallTorchController>();
