@@ -174,6 +174,11 @@ public class ActiveItem : MonoBehaviour {
 			{
 				guiManager.GUI_BotPanel(true);
 			}
+			// DestroyItem runs after the slot is emptied, so a broken hammer leaves build mode here.
+			if(theirSlot.propID[0] == 12)
+			{
+				interactions.BuildOff();
+			}
 			theirSlot.propID[0] = 0;
 			theirSlot.quantity[0] = 0;
 			theirSlot.maxStack[0] = 0;

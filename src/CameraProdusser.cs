@@ -176,6 +176,13 @@ public class CameraProdusser : MonoBehaviour
           // The preset's value object is used as the live settings from here on, so later
           // inspector edits change that preset too.
           _cameraPropertys = presets._presets[i].valuses;
+          // Its marks are cleared, since NaN differs from every value, so the next frame applies
+          // each of its values.
+          _cameraPropertys._height_last = float.NaN;
+          _cameraPropertys._rot_around_last = float.NaN;
+          _cameraPropertys._angle_last = float.NaN;
+          _cameraPropertys._distance_last = float.NaN;
+          _cameraPropertys._cam_fov_last = float.NaN;
           presets._presets[i].use_this = false;
         }
       }

@@ -452,6 +452,10 @@ public class SaveLoadManager : MonoBehaviour
 
         wallsT.Clear ();
         wallsPids.Clear ();
+        hasTorches.Clear ();
+        torchActive.Clear ();
+        torchRTimer.Clear ();
+        torchLTimer.Clear ();
 
         doorsT.Clear ();
         doorsPids.Clear ();
@@ -461,6 +465,9 @@ public class SaveLoadManager : MonoBehaviour
 
         columnsT.Clear ();
         columnsPids.Clear ();
+
+        spikesT.Clear ();
+        spikesPids.Clear ();
 
         palmBoxT.Clear ();
         palmBoxPids.Clear ();
@@ -545,6 +552,7 @@ public class SaveLoadManager : MonoBehaviour
         statsScript.currentWater = 1;
         statsScript.currentExp = 0f;
         statsScript.lvl = 1;
+        statsScript.expToLvl = 500f;
         statsScript.StatsReset();
     }
 
@@ -632,6 +640,7 @@ public class SaveLoadManager : MonoBehaviour
                 Application.systemLanguage == SystemLanguage.Russian || Application.systemLanguage == SystemLanguage.Ukrainian)
             {
                 LangRu();
+                langToggle.SetToggleValue(false);
             }
             else
             {

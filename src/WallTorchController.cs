@@ -305,8 +305,8 @@ public class WallTorchController : MonoBehaviour
   }
 
   /// <summary>
-  /// torch 1 is the right slot and 2 the left; adding to a slot that is already filled changes
-  /// nothing.
+  /// torch 1 is the right slot and 2 the left; a torch added starts with burnTime, and adding to a
+  /// slot that is already filled changes nothing.
   /// </summary>
   public void AddTorch(int torch)
   {
@@ -318,11 +318,13 @@ public class WallTorchController : MonoBehaviour
           {
             torchRight.SetActive(true);
             hasTorches = 1;
+            timerR = burnTime;
           }
           else if (hasTorches == 2)
           {
             torchRight.SetActive(true);
             hasTorches = 3;
+            timerR = burnTime;
           }
           break;
         }
@@ -332,11 +334,13 @@ public class WallTorchController : MonoBehaviour
           {
             torchLeft.SetActive(true);
             hasTorches = 2;
+            timerL = burnTime;
           }
           else if (hasTorches == 1)
           {
             torchLeft.SetActive(true);
             hasTorches = 3;
+            timerL = burnTime;
           }
           break;
         }

@@ -81,6 +81,24 @@ public class InterfaceTests : GameTest
     }
 
     [Fact]
+    public void BrokenHammerLeavesBuildMode()
+    {
+        Load();
+        Interactions interactions = Find<Interactions>();
+        Give(13, 12, 1, 6);
+        Cell(13).my_toggle.isOn = true;
+        Find<AnimatorScript>().EnableItem();
+        interactions.buildMode = true;
+        interactions.buildTrigger.Activate(0);
+
+        Find<AnimatorScript>().Attack();
+
+        Assert.Equal(0, Slm.playerSlots[13].propID[0]);
+        Assert.False(interactions.buildMode);
+        Assert.False(interactions.buildTrigger.isActive);
+    }
+
+    [Fact]
     public void InfoPanelFollowsTheChosenCellAndNoneShowsForAnEmptyOne()
     {
         Load();

@@ -154,6 +154,25 @@ public class SaveTests : GameTest, IDisposable
     }
 
     [Fact]
+    public void NewGameSavedAndContinuedBringsBackNoOldSpikesTorchesOrThreshold()
+    {
+        Load();
+        Transform floor = Slm.floorsT[0];
+        EdgeWall(floor).GetComponent<WallTorchController>().AddTorch(1);
+        Place(12, floor, new Vector3(0.5f, 0f, 0.5f));
+        Place(12, floor, new Vector3(-0.5f, 0f, 0.5f));
+        Slm.statsScript.expToLvl = 904f;
+
+        Slm.NewGame(0);
+        EngineHost.ApplicationPause(true);
+        Load();
+
+        Assert.Equal(new[] { 0, 0, 0, 0 }, new[] { Slm.spikesT.Count, Slm.spikesPids.Count, Slm.hasTorches.Count, Slm.torchRTimer.Count });
+        Assert.Same(Slm.floorsT[0].gameObject, Assert.Single(GameObject.FindGameObjectsWithTag("Raft")));
+        Assert.Equal(500f, Slm.statsScript.expToLvl);
+    }
+
+    [Fact]
     public void NewGameOnTheTutorialPathParksTheShark()
     {
         ES2.Save(3, "TutorStage");

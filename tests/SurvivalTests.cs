@@ -49,6 +49,8 @@ public class SurvivalTests : GameTest
         Assert.Equal(code, ES2.Load<int>("Lang"));
         Assert.Equal(code, Slm.tutorManager.lang);
         Assert.Equal(language, LanguageManager.Instance.CurrentLanguage);
+        // The settings toggle is on for English and off for Russian.
+        Assert.Equal(code == 1, Slm.langToggle.toggleRefs.toggleValue);
     }
 
     [Fact]

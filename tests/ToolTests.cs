@@ -134,6 +134,20 @@ public class ToolTests : GameTest
         Near(new Vector3(1f, 2f, 3f), root.position);
         Near(new Vector3(0f, 2f, 0f), height.localPosition);
         Assert.Equal(45f, cam.GetComponent<Camera>().fieldOfView);
+
+        // A preset with no turn or tilt, then the first one again: each applies all its values.
+        rig.presets.SetNew(new CameraProdusser.CamProdPref { _height = 3f, _distance = 8f, _cam_fov = 90f }, Vector3.zero);
+        rig.presets._presets[1].use_this = true;
+        Run(2 * Frame);
+        Near(new Vector3(0f, 3f, 0f), height.localPosition);
+        Near(Vector3.zero, rotator.localEulerAngles);
+        Near(new Vector3(0f, 0f, -8f), cam.transform.localPosition);
+        rig.presets._presets[0].use_this = true;
+        Run(2 * Frame);
+        Near(new Vector3(0f, 2f, 0f), height.localPosition);
+        Near(new Vector3(340f, 90f, 0f), rotator.localEulerAngles);
+        Near(new Vector3(0f, 0f, -10f), cam.transform.localPosition);
+        Assert.Equal(45f, cam.GetComponent<Camera>().fieldOfView);
     }
 
     [Fact]

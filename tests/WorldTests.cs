@@ -256,6 +256,19 @@ public class WorldTests : GameTest
     }
 
     [Fact]
+    public void WallTorchPutBackOnASideCanBeLit()
+    {
+        Load();
+        WallTorchController wall = Place(1).GetComponent<WallTorchController>();
+        wall.AddTorch(2);
+        wall.RemoveTorch(2);
+        wall.AddTorch(2);
+        Assert.Equal(wall.burnTime, wall.timerL);
+        wall.UseTorch(2);
+        Assert.True(wall.fireLeft.activeSelf);
+    }
+
+    [Fact]
     public void TorchesDoNotBurnDownInCreativeMode()
     {
         Load(0);
