@@ -36,6 +36,8 @@ public class BuildingScript : MonoBehaviour {
 		}
 		q1total = 0;
 		q2total = 0;
+		haveSpace = false;
+		bttnAct = false;
 		tempToggle = toggle;
 		foreach (Pickable slot in slots) 
 		{
@@ -62,8 +64,7 @@ public class BuildingScript : MonoBehaviour {
 			
 		}
 
-		// When materials are short this returns early and leaves bttnAct unchanged, so the button
-		// state can lag behind; Craft clears it before calling Check again.
+		// When materials are short this returns early with the button off.
 		if (neededIds.Length > 1) 
 		{
 			if (q2total < neededQs[1] || q1total < neededQs [0] || (q2total < neededQs[1] && q1total < neededQs [0] ))

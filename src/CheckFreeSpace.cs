@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using PROJECT.Scripts;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,6 +12,11 @@ public class CheckFreeSpace : MonoBehaviour
 	public PhantomScript phantomScript;
 
 	public bool intersected;
+
+	/// <summary>
+	/// The colliders in the trigger that block it; the place is free again once the last one leaves.
+	/// </summary>
+	private HashSet<Collider> blockers = new HashSet<Collider>();
 
 	private bool check;
 
@@ -103,6 +109,7 @@ public class CheckFreeSpace : MonoBehaviour
 		// shown.
 		check = false;
 		intersected = false;
+		blockers.Clear();
 	}
 
 	private void OnDisable()
@@ -124,14 +131,17 @@ public class CheckFreeSpace : MonoBehaviour
 		if (!isCeil && !isPalmbox && !collision.transform.CompareTag("Water") && !collision.transform.CompareTag("Raft"))
 		{
 			intersected = true;
+			blockers.Add(collision);
 		}
 		if (base.name == "wallPhantom" && collision.name == "thorns")
 		{
 			intersected = false;
+			blockers.Remove(collision);
 		}
 		if (base.name == "netPhantom" && collision.name == "thorns")
 		{
 			intersected = true;
+			blockers.Add(collision);
 		}
 	}
 
@@ -467,7 +477,8 @@ public class CheckFreeSpace : MonoBehaviour
 
 	private void OnTriggerExit(Collider other)
 	{
-		if (!isCeil)
+		blockers.Remove(other);
+		if (!isCeil && blockers.Count == 0)
 		{
 			intersected = false;
 		}

@@ -36,7 +36,7 @@ public class SaveLoadManager : MonoBehaviour
     public List<Pickable> playerSlots;
     public List<int> slotsPropID, slotsPropCond, slotsPropQuant, slotsPropStack;
     public List<Transform> chestsT;
-    public List<int> chestsPids;
+    public List<int> chestsPids, chestsIds;
     public List<Transform> bedsT;
     public List<int> bedsPids;
     public List<Transform> tablesT;
@@ -337,6 +337,7 @@ public class SaveLoadManager : MonoBehaviour
 
         ES2.Delete(folder + "ChestsT");
         ES2.Delete(folder + "ChestsPIDs");
+        ES2.Delete(folder + "ChestsIds");
 
         ES2.Delete(folder + "NetT");
         ES2.Delete(folder + "NetPids");
@@ -416,6 +417,7 @@ public class SaveLoadManager : MonoBehaviour
 
         chestsT.Clear ();
         chestsPids.Clear ();
+        chestsIds.Clear ();
 
         floorTorchT.Clear ();
         floorTorchPids.Clear ();
@@ -872,6 +874,8 @@ public class SaveLoadManager : MonoBehaviour
         {
             chestsT = ES2.LoadList<Transform>(folder + "ChestsT");
             chestsPids = ES2.LoadList<int>(folder + "ChestsPIDs");
+            // A save from before chests had ids of their own keeps the contents under the parent id.
+            chestsIds = ES2.Exists(folder + "ChestsIds") ? ES2.LoadList<int>(folder + "ChestsIds") : new List<int>(chestsPids);
         }
 
         if (ES2.Exists(folder + "PalmBoxT"))
@@ -1783,9 +1787,8 @@ public class SaveLoadManager : MonoBehaviour
 
                 Chest cs = newChest.GetComponentInChildren<Chest>();
 
-                // A chest's storage is keyed by the id of the piece it was placed on, set the same
-                // way in AddNewBuildable. Two chests on one floor would share that id.
-                cs.chestId = chestsPids[i];
+                // A chest's storage is keyed by its own id, given in AddNewBuildable.
+                cs.chestId = chestsIds[i];
                 cs.LoadData();
 
                 i++;
@@ -2209,9 +2212,11 @@ public class SaveLoadManager : MonoBehaviour
             case 7:
                 chestsT.Add(trans);
                 chestsPids.Add(trans.parent.GetComponent<Floor>().id);
-                // The chest id is the parent piece's id, the same key Start uses when it restores
-                // the chest.
-                trans.GetComponentInChildren<Chest>().chestId = trans.parent.GetComponent<Floor>().id;
+                // The chest id comes from the shared counter, so chests on one piece keep their
+                // contents apart; Start restores the chest with it.
+                chestsIds.Add(floorLastId);
+                trans.GetComponentInChildren<Chest>().chestId = floorLastId;
+                floorLastId++;
                 Transform trigger2 = trans.Find("Trigger");
                 trigger2.localEulerAngles = new Vector3(trigger2.localEulerAngles.x, trans.localEulerAngles.y,
                     trigger2.localEulerAngles.z);
@@ -2478,6 +2483,7 @@ public class SaveLoadManager : MonoBehaviour
             {
                 chestsT.RemoveAt(i);
                 chestsPids.RemoveAt(i);
+                chestsIds.RemoveAt(i);
                 i--;
             }
 
@@ -2614,6 +2620,7 @@ public class SaveLoadManager : MonoBehaviour
             case 7:
                 ES2.Save(chestsT, folder + "ChestsT");
                 ES2.Save(chestsPids, folder + "ChestsPIDs");
+                ES2.Save(chestsIds, folder + "ChestsIds");
                 break;
             case 15:
                 ES2.Save(netT, folder + "NetT");
@@ -2736,6 +2743,7 @@ public class SaveLoadManager : MonoBehaviour
 
         ES2.Save(chestsT, folder + "ChestsT");
         ES2.Save(chestsPids, folder + "ChestsPIDs");
+        ES2.Save(chestsIds, folder + "ChestsIds");
 
         ES2.Save(netT, folder + "NetT");
         ES2.Save(netPids, folder + "NetPids");

@@ -824,7 +824,15 @@ public class TutorialManager : MonoBehaviour
     public void Tutor_9()
     {
         questInfoAnim.SetTrigger("Show");
-        questInfo.text = "Построй пол";
+        switch (lang)
+        {
+            case 1:
+                questInfo.text = "Build a floor";
+                break;
+            case 2:
+                questInfo.text = "Построй пол";
+                break;
+        }
         StartCoroutine(Tutor_9_Cor());
     }
 

@@ -334,22 +334,21 @@ public class ItemInfo_Manager : MonoBehaviour {
     /// </summary>
     void ReNameElements () {
         for (int i = 0; i < inventory_items_count; i++) {
-            // An entry whose name is already null stays null, even once an Animator is assigned.
-            if (inventory_items[i].name != null && inventory_items[i].InfoPanel_anim != null) {
+            if (inventory_items[i].InfoPanel_anim != null) {
                 inventory_items[i].name = inventory_items[i].InfoPanel_anim.gameObject.name;
             } else {
                 inventory_items[i].name = null;
             }
         }
         for (int i = 0; i < crafting_items_count; i++) {
-            if (crafting_items[i].name != null && crafting_items[i].InfoPanel_anim != null) {
+            if (crafting_items[i].InfoPanel_anim != null) {
                 crafting_items[i].name = crafting_items[i].InfoPanel_anim.gameObject.name;
             } else {
                 crafting_items[i].name = null;
             }
         }
         for (int i = 0; i < building_items_count; i++) {
-            if (building_items[i].name != null && building_items[i].InfoPanel_anim != null) {
+            if (building_items[i].InfoPanel_anim != null) {
                 building_items[i].name = building_items[i].InfoPanel_anim.gameObject.name;
             } else {
                 building_items[i].name = null;

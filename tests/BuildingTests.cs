@@ -59,6 +59,19 @@ public class BuildingTests : GameTest
         Assert.False(recipe.bttnAct);
         hammer.my_toggle.isOn = false;
         Assert.False(recipe.bttnAct);
+
+        // A later check turns the button off when materials ran short or the inventory filled up.
+        Give(2, 10, 3);
+        hammer.my_toggle.isOn = true;
+        Assert.True(recipe.bttnAct);
+        ropes.quantity[0] = 1;
+        recipe.Check(hammer.my_toggle);
+        Assert.False(recipe.bttnAct);
+        ropes.quantity[0] = 3;
+        foreach (Pickable slot in Slm.playerSlots)
+            if (slot.propID[0] == 0) { slot.propID[0] = 5; slot.quantity[0] = 1; }
+        recipe.Check(hammer.my_toggle);
+        Assert.False(recipe.bttnAct);
     }
 
     [Fact]
@@ -124,6 +137,34 @@ public class BuildingTests : GameTest
         Assert.Equal(canBuild ? Green : Red, phantom.phantomScript.renderers[0].material.color);
     }
 
+    [Fact]
+    public void PhantomStaysBlockedUntilTheLastObstacleLeaves()
+    {
+        Load();
+        Give(0, 1, 20);
+        Give(1, 10, 20);
+        Give(2, 2, 20);
+        CheckFreeSpace phantom = Show(17, new Vector3(20f, 0f, 20f));
+        Vector3 at = phantom.transform.position + new Vector3(0f, 0.4f, 0f);
+        GameObject water = new GameObject("Wave") { tag = "Water" };
+        GameObject[] obstacles = { water, new GameObject("Barrel"), new GameObject("Crate") };
+        foreach (GameObject obstacle in obstacles)
+        {
+            obstacle.AddComponent<BoxCollider>();
+            obstacle.transform.position = at;
+        }
+        Run(2 * Frame);
+        Assert.False(Find<Interactions>().canBuild);
+
+        water.transform.position = at + new Vector3(10f, 0f, 0f);
+        obstacles[1].transform.position = at + new Vector3(10f, 0f, 0f);
+        Run(2 * Frame);
+        Assert.False(Find<Interactions>().canBuild);
+        obstacles[2].transform.position = at + new Vector3(0f, 0f, 10f);
+        Run(2 * Frame);
+        Assert.True(Find<Interactions>().canBuild);
+    }
+
     [Theory]
     [InlineData(1, 0f, 0f, 0f)]
     [InlineData(12, 0f, 0.11f, 0f)]
@@ -156,15 +197,21 @@ public class BuildingTests : GameTest
         Assert.Equal(2, big.quantity[0]);
     }
 
+    /// <summary>Places a chest on the start floor, as the build mode does, and saves the chests.</summary>
+    static Chest PlaceChest(Vector3 at)
+    {
+        GameObject piece = Piece(7, at);
+        piece.transform.SetParent(Slm.floorsT[0], false);
+        Slm.AddNewBuildable(7, piece.transform);
+        Slm.Save(7);
+        return piece.GetComponentInChildren<Chest>();
+    }
+
     [Fact]
     public void ChestCellsShowTheChestAndItsContentsComeBackAfterLoading()
     {
         Load();
-        GameObject piece = Piece(7, Vector3.zero);
-        piece.transform.SetParent(Slm.floorsT[0], false);
-        Slm.AddNewBuildable(7, piece.transform);
-        Slm.Save(7);
-        Chest chest = piece.GetComponentInChildren<Chest>();
+        Chest chest = PlaceChest(Vector3.zero);
         chest.slots[3].propID[0] = 1;
         chest.slots[3].quantity[0] = 7;
         chest.slots[3].propCond[0] = 100;
@@ -178,10 +225,17 @@ public class BuildingTests : GameTest
         Assert.True(cell.my_item.GetComponent<Image>().enabled);
         Assert.Equal("7", cell.my_counter.GetComponent<Text>().text);
         cells.SaveData();
+        // A second chest on the same floor keeps contents of its own.
+        Chest other = PlaceChest(new Vector3(0.6f, 0f, 0f));
+        other.slots[3].propID[0] = 2;
+        other.slots[3].quantity[0] = 4;
+        other.SaveData();
 
         Load();
-        chest = Find<Chest>();
-        Assert.Equal(Slm.floorsIds[0], chest.chestId);
+        Chest[] chests = Object.FindObjectsOfType<Chest>();
+        chest = System.Array.Find(chests, c => c.slots[3].propID[0] == 1);
+        Assert.Equal(2, chests.Length);
         Assert.Equal(new[] { 1, 7, 100 }, new[] { chest.slots[3].propID[0], chest.slots[3].quantity[0], chest.slots[3].propCond[0] });
+        Assert.Contains(chests, c => c.slots[3].propID[0] == 2 && c.slots[3].quantity[0] == 4);
     }
 }
