@@ -54,6 +54,7 @@ public class Coconut : MonoBehaviour
 			yield return new WaitForSecondsRealtime(0.5f);
 		}
 		currSize = 0.001f;
+		base.transform.localScale = new Vector3(currSize, currSize, currSize);
 		GameObject go = Object.Instantiate(coconut);
 		go.transform.position = base.transform.position;
 		go.transform.rotation = base.transform.rotation;

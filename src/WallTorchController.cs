@@ -37,6 +37,8 @@ public class WallTorchController : MonoBehaviour
   public Material fired;
   private bool doOnceR;
   private bool doOnceL;
+  private Coroutine burnR;
+  private Coroutine burnL;
 
 
   [EventRef]
@@ -52,6 +54,13 @@ public class WallTorchController : MonoBehaviour
     FMODEventInstance_work = RuntimeManager.CreateInstance(FMODEvent_work);
     FMODEventInstance_pshh = RuntimeManager.CreateInstance(FMODEvent_pshh);
 }
+
+  private void OnDestroy()
+  {
+    FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
+    FMODEventInstance_work.release();
+    FMODEventInstance_pshh.release();
+  }
   /// <summary>
   /// Brings the torch and fire objects in line with hasTorches and the saved timers, for example
   /// after loading.
@@ -113,18 +122,17 @@ public class WallTorchController : MonoBehaviour
         }
     }
 
-    // A timer still at burnTime counts as a torch that was never lit, so it is not relit here; a
-    // partly used timer above zero restarts burning.
-    if (fireRight.activeSelf == false && timerR > 0 && timerR != burnTime)
+    // A side that was burning when saved, with its timer above zero, is relit here.
+    if (fireRight.activeSelf == false && timerR > 0 && (activeTorch == 1 || activeTorch == 3))
     {
       fireRight.SetActive(true);
-      StartCoroutine(RightTorchBurn());
+      burnR = StartCoroutine(RightTorchBurn());
     }
 
-    if (fireLeft.activeSelf == false && timerL > 0 && timerL != burnTime)
+    if (fireLeft.activeSelf == false && timerL > 0 && (activeTorch == 2 || activeTorch == 3))
     {
       fireLeft.SetActive(true);
-      StartCoroutine(LeftTorchBurn());
+      burnL = StartCoroutine(LeftTorchBurn());
 
     }
 
@@ -441,7 +449,7 @@ public class WallTorchController : MonoBehaviour
             // CheckFire has to update activeTorch before the burn coroutine starts, or its loop
             // condition fails at once.
             CheckFire();
-            StartCoroutine(RightTorchBurn());
+            burnR = StartCoroutine(RightTorchBurn());
           }
           else if (fireRight.activeSelf == true)
           {
@@ -449,9 +457,8 @@ public class WallTorchController : MonoBehaviour
             FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
             FMODEventInstance_pshh.start();
             FMODEventInstance_pshh.set3DAttributes(RuntimeUtils.To3DAttributes(gameObject));
-            // Once activeTorch drops this side, the running burn loop ends on its next step.
             CheckFire();
-            StopCoroutine(RightTorchBurn());
+            StopCoroutine(burnR);
           }
           break;
         }
@@ -463,7 +470,7 @@ public class WallTorchController : MonoBehaviour
             FMODEventInstance_work.start();
             FMODEventInstance_work.set3DAttributes(RuntimeUtils.To3DAttributes(gameObject));
             CheckFire();
-            StartCoroutine(LeftTorchBurn());
+            burnL = StartCoroutine(LeftTorchBurn());
           }
           else if (fireLeft.activeSelf == true)
           {
@@ -472,7 +479,7 @@ public class WallTorchController : MonoBehaviour
             FMODEventInstance_pshh.start();
             FMODEventInstance_pshh.set3DAttributes(RuntimeUtils.To3DAttributes(gameObject));
             CheckFire();
-            StopCoroutine(LeftTorchBurn());
+            StopCoroutine(burnL);
           }
           break;
         }

@@ -51,6 +51,13 @@ public class WaterMaker : MonoBehaviour
     FMODEventInstance_work = RuntimeManager.CreateInstance(FMODEvent_work);
     FMODEventInstance_pshh = RuntimeManager.CreateInstance(FMODEvent_pshh);
   }
+
+  private void OnDestroy()
+  {
+    FMODEventInstance_work.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
+    FMODEventInstance_work.release();
+    FMODEventInstance_pshh.release();
+  }
   void Start()
   {
     StartCoroutine(WM_Update());
@@ -195,7 +202,7 @@ public class WaterMaker : MonoBehaviour
 
     if (wm.cloudiness < 0.7f)
     {
-      StopCoroutine(RoofCheck());
+      StopAllCoroutines();
     }
 
     // The cup finishes: all inputs are used up and ready is set, which keeps the cup and its water

@@ -55,6 +55,10 @@ public class WeatherMaster : MonoBehaviour {
 
 	public bool randomizeCloudiness; 
 
+	// Set while the start or a pause holds the random drift; the next unpaused frame gives it back.
+	// Rain takes the drift over, so it clears this.
+	bool pauseHeld = true;
+
 	bool doOnce = true;
 
 	public SaveLoadManager slManager;
@@ -193,18 +197,21 @@ public class WeatherMaster : MonoBehaviour {
 			// Advances the clock by deltaTime * hourInSeconds / 24 game hours per frame and wraps
 			// at 24. At 0.25 one game hour lasts 96 seconds; at 0.5 it lasts 48.
 			cycle = Mathf.Repeat(cycle + Time.deltaTime * hourInSeconds / 24, 24f);	
-			if (!randomizeCloudiness){
+			if (pauseHeld){
 				randomizeCloudiness = true;
+				pauseHeld = false;
 			}
 		}else{
 			if (randomizeCloudiness){
 				randomizeCloudiness = false;
+				pauseHeld = true;
 			}
 		}
 		
 		if ((days > 2) && rain && !rainy && cycle >= rainStart){
 			rainy = true;
 			randomizeCloudiness = false;
+			pauseHeld = false;
 			StartCoroutine(RainStart());
 		}
 

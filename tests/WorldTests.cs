@@ -139,6 +139,19 @@ public class WorldTests : GameTest
     }
 
     [Fact]
+    public void HeavyRainHoldsItsCloudsAndTintsTheSkyWithTheStorm()
+    {
+        Load();
+        RainAtNoon(0, 23, 0.9f);
+        Run(1f);
+        Assert.Equal(0.9f, Wm.cloudiness);
+        // At 0.9 the sky is all grey and all storm tint.
+        float h, s, v;
+        Color.RGBToHSV(Wm.colors[3].highGradientColor, out h, out s, out v);
+        Assert.True(Color.HSVToRGB(h, 0f, v) * Wm.lowStormFactor == RenderSettings.fogColor);
+    }
+
+    [Fact]
     public void SeaAndSkyFollowTheCameraThePlayerAndTheWaves()
     {
         Load();
@@ -256,6 +269,27 @@ public class WorldTests : GameTest
     }
 
     [Fact]
+    public void WallTorchPutOutAndRelitBurnsOnlyOnce()
+    {
+        Load();
+        WallTorchController wall = Place(1).GetComponent<WallTorchController>();
+        wall.AddTorch(1);
+        wall.AddTorch(2);
+        wall.UseTorch(1);
+        wall.UseTorch(2);
+        Run(0.5f);
+        for (int torch = 1; torch <= 2; torch++)
+        {
+            wall.UseTorch(torch);
+            wall.UseTorch(torch);
+        }
+        Run(1.8f);
+        // One each when lit, when relit and a second after that.
+        Assert.Equal(wall.burnTime - 3, wall.timerR);
+        Assert.Equal(wall.burnTime - 3, wall.timerL);
+    }
+
+    [Fact]
     public void WallTorchPutBackOnASideCanBeLit()
     {
         Load();
@@ -316,6 +350,7 @@ public class WorldTests : GameTest
         Run(8f);
         Assert.NotNull(GameObject.Find("Coconut(Clone)"));
         Assert.Equal(0.001f, box.coconuts[0].currSize);
+        Assert.Equal(new Vector3(0.001f, 0.001f, 0.001f), box.coconuts[0].transform.localScale);
         Assert.False(box.coconuts[0].grow);
     }
 

@@ -40,6 +40,11 @@ namespace FMOD.Studio
         public void setParameterValue(string name, float value)
         {
         }
+
+        /// <summary>Frees the instance once it has stopped.</summary>
+        public void release()
+        {
+        }
     }
 }
 
