@@ -15,6 +15,6 @@ public class CameraOrbit : MonoBehaviour {
 	void Update ()
 	{
 		// The turn is a fixed amount per frame, so the speed depends on the frame rate.
-		transform.Rotate (Vector3.up, speed);
+		transform.Rotate (Vector3.up, speed, Space.World);
 	}
 }

@@ -122,6 +122,7 @@ public class CameraProdusser : MonoBehaviour
 
       cam_producer._my_prefs = _my_prefs;
       cam_producer._cameraPropertys = _cameraPropertys;
+      cam_producer.presets = presets;
       cam_producer._active = true;
       DestroyImmediate(this);
       // This runs after DestroyImmediate; _my_prefs is the same object the new component now

@@ -7,6 +7,6 @@ public class HideIfPlatform : MonoBehaviour
 
     void Start()
     {
-        gameObject.SetActive(!hideOnAndroid);
+        gameObject.SetActive(!(hideOnAndroid && Application.platform == RuntimePlatform.Android || hideOnIphone && Application.platform == RuntimePlatform.IPhonePlayer));
     }
 }

@@ -54,6 +54,7 @@ public class IOGFXPostProcessing : MonoBehaviour {
 	private bool even;
 	private int w;
 	private int h;
+	private Material hackMade;
 
 	public void UpdateVignette() {
 		if(vignetteObject != null)
@@ -223,8 +224,9 @@ public class IOGFXPostProcessing : MonoBehaviour {
 			iogfx_shader = Shader.Find("Hidden/IOGFX_PostProcessing");
 
 
-		// A new Material is created on every frame.
-		Material hackMade = new Material(iogfx_shader);
+		// One Material is made on the first frame and kept for the later ones.
+		if(hackMade == null)
+			hackMade = new Material(iogfx_shader);
 		
 		//PASSES
 		int noBloomPass = 0;

@@ -40,11 +40,11 @@ public class SettingsMenuToggle : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-        // In edit mode this invokes Do_On or Do_Off on every frame.
+        // In edit mode only the skin follows the value; no event is invoked.
         if (!Application.isPlaying)
         {
             // EDITOR ONLY
-            SetToggleValue(toggleRefs.toggleValue);
+            RefreshSkinToggle();
         }
     }
 

@@ -7,7 +7,7 @@ public class SkyDome : MonoBehaviour
 
 	void Start ()
     {
-        if (camTransform == null)
+        if (camTransform == null && Camera.main != null)
         {
             // Camera.main needs a camera tagged MainCamera.
             camTransform = Camera.main.transform;

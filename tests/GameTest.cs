@@ -33,6 +33,7 @@ public abstract class GameTest : IDisposable
         WeatherMaster.pause = false;
         Time.timeScale = 1f;
         EngineHost.editMode = false;
+        EngineHost.platform = RuntimePlatform.LinuxPlayer;
         log = (condition, stackTrace, type) =>
         {
             if (type == LogType.Exception || type == LogType.Error) errors.Add(condition + "\n" + stackTrace);

@@ -158,6 +158,8 @@ public class ToolTests : GameTest
         target.transform.position = new Vector3(4f, 0f, -3f);
         GameObject holder = new GameObject("Cameras");
         holder.SetActive(false);
+        // Tilted 30 down, it turns about the world up axis, so the tilt stays as it turns.
+        holder.transform.eulerAngles = new Vector3(30f, 0f, 0f);
         CameraOrbit orbit = holder.AddComponent<CameraOrbit>();
         orbit.lookAtPoint = target.transform;
         orbit.speed = 3f;
@@ -169,7 +171,7 @@ public class ToolTests : GameTest
         Near(new Vector3(4f, 2f, -3f), holder.transform.position);
         Assert.Equal("Front", cameraSwitch.text.text);
         Run(1f);
-        Near(new Vector3(0f, 90f, 0f), holder.transform.eulerAngles);
+        Near(new Vector3(30f, 90f, 0f), holder.transform.eulerAngles);
 
         cameraSwitch.NextCamera();
         Assert.Equal(new[] { false, true, false }, Array.ConvertAll(views, v => v.activeSelf));
@@ -208,9 +210,9 @@ public class ToolTests : GameTest
         button.DoMyEvent();
         Assert.True(clicked);
 
-        // Off shows the off part and invokes Do_Off, which is LangRu.
+        // Off shows the off part; the editor's frames invoke no event, so Do_Off (LangRu) stores nothing.
         ToggleRefsShow(toggle, false);
-        Assert.Equal(2, ES2.Load<int>("Lang"));
+        Assert.False(ES2.Exists("Lang"));
     }
 
     static void ToggleRefsShow(SettingsMenuToggle toggle, bool on)
@@ -338,10 +340,10 @@ public class ToolTests : GameTest
         a.SetActive(false);
         b.SetActive(false);
         new GameObject("Enabler").AddComponent<OnStartEnableAllInList>().gameobjects_enabled_in_start = new List<GameObject> { a, b };
-        GameObject hidden = new GameObject("AndroidHidden");
-        hidden.AddComponent<HideIfPlatform>().hideOnAndroid = true;
-        GameObject shown = new GameObject("Shown");
-        shown.AddComponent<HideIfPlatform>();
+        // On a desktop player an object hidden on Android and iPhone stays shown.
+        GameObject shown = new GameObject("MobileHidden");
+        HideIfPlatform hide = shown.AddComponent<HideIfPlatform>();
+        hide.hideOnAndroid = hide.hideOnIphone = true;
         GameObject line = new GameObject("Line", typeof(LineRenderer));
         Liner liner = line.AddComponent<Liner>();
         liner.positions_tr = new List<Transform> { a.transform, b.transform };
@@ -360,7 +362,6 @@ public class ToolTests : GameTest
         EngineHost.SetMouse(Vector3.zero, false);
 
         Assert.True(a.activeSelf && b.activeSelf);
-        Assert.False(hidden.activeSelf);
         Assert.True(shown.activeSelf);
         // The hit is on the wall's near face; the target stands 1.5 off it along the normal.
         Near(cam.position + cam.forward * 18f, placer.transform.position);
@@ -370,6 +371,11 @@ public class ToolTests : GameTest
         LineRenderer lineRenderer = line.GetComponent<LineRenderer>();
         Assert.Equal(2, lineRenderer.positionCount);
         Near(new Vector3(1f, 2f, 3f), lineRenderer.GetPosition(1));
+        EngineHost.platform = RuntimePlatform.Android;
+        GameObject hidden = new GameObject("AndroidHidden");
+        hidden.AddComponent<HideIfPlatform>().hideOnAndroid = true;
+        EngineHost.Frame(Frame);
+        Assert.False(hidden.activeSelf);
 
         NonDrawingGraphic graphic = new GameObject("Blocker").AddComponent<NonDrawingGraphic>();
         VertexHelper mesh = new VertexHelper();

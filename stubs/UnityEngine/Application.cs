@@ -10,6 +10,7 @@ namespace UnityEngine
 {
     public enum SystemLanguage { English, Russian, Ukrainian, Belarusian, Unknown }
     public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
 
     public static class Application
     {
@@ -20,6 +21,8 @@ namespace UnityEngine
 
         public static int targetFrameRate = -1;
         public static bool isPlaying { get { return !Engine.editMode; } }
+        /// <summary>The player this runs as, set by the host (EngineHost.platform).</summary>
+        public static RuntimePlatform platform { get { return EngineHost.platform; } }
 
         /// <summary>Where saves go: the GAME_DATA_PATH environment variable, or a folder in the user's data.</summary>
         public static string persistentDataPath

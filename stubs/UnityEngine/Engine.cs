@@ -46,6 +46,9 @@ namespace UnityEngine
             foreach (Behaviour b in Engine.behaviours.ToArray()) if (b.enableCalled) Engine.Call(b, "OnApplicationPause", paused);
         }
 
+        /// <summary>The platform the player reports: a desktop one unless the host says otherwise.</summary>
+        public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
+
         /// <summary>Set when a script called Application.Quit: the host ends its loop.</summary>
         public static bool quitRequested { get { return Engine.quit; } }
 

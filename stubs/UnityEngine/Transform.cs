@@ -4,6 +4,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    public enum Space { World, Self }
+
     public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
@@ -114,6 +116,11 @@ namespace UnityEngine
             return null;
         }
 
-        public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
+        /// <summary>Turns about an axis of this object (Space.Self) or of the world (Space.World).</summary>
+        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
+        {
+            if (relativeTo == Space.World) rotation = Quaternion.AngleAxis(angle, axis) * rotation;
+            else localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
+        }
     }
 }
