@@ -2,8 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// On the child "Box" of a palm box. Besides what SaveLoadManager stores in its lists, the box keeps
-/// its coconuts' sizes under keys named from parentId, so a part-grown coconut resumes after
-/// loading.
+/// its coconuts' sizes under keys named from boxId, so a part-grown coconut resumes after loading.
 /// </summary>
 public class PalmBox : MonoBehaviour
 {
@@ -16,9 +15,9 @@ public class PalmBox : MonoBehaviour
 	public float currAnimTime;
 
 	/// <summary>
-	/// Id of the floor, ceiling or stairs the box stands on. SaveLoadManager sets it before Load.
+	/// The box's own id, which names its keys. SaveLoadManager sets it before Load.
 	/// </summary>
-	public int parentId;
+	public int boxId;
 
 	/// <summary>
 	/// The box's coconuts in key order: entry 0 is kept under "_Nut_1_Size".
@@ -44,9 +43,9 @@ public class PalmBox : MonoBehaviour
 	{
 		for (int i = 0; i < coconuts.Length; i++)
 		{
-			if (ES2.Exists(folder + parentId + "_Nut_" + (i + 1) + "_Size"))
+			if (ES2.Exists(folder + boxId + "_Nut_" + (i + 1) + "_Size"))
 			{
-				coconuts[i].currSize = ES2.Load<float>(folder + parentId + "_Nut_" + (i + 1) + "_Size");
+				coconuts[i].currSize = ES2.Load<float>(folder + boxId + "_Nut_" + (i + 1) + "_Size");
 			}
 		}
 		if (gotDirt && gotSeeds)
@@ -65,7 +64,7 @@ public class PalmBox : MonoBehaviour
 	{
 		for (int i = 0; i < coconuts.Length; i++)
 		{
-			ES2.Save(coconuts[i].currSize, folder + parentId + "_Nut_" + (i + 1) + "_Size");
+			ES2.Save(coconuts[i].currSize, folder + boxId + "_Nut_" + (i + 1) + "_Size");
 		}
 	}
 }

@@ -79,7 +79,7 @@ public class SaveLoadManager : MonoBehaviour
     public List<Transform> netT;
     public List<int> netPids;
     public List<Transform> palmBoxT;
-    public List<int> palmBoxPids;
+    public List<int> palmBoxPids, palmBoxIds;
     public List<bool> palmBoxDirt, palmBoxSeed, palmBoxWet;
     public List<float> palmBoxAnimTime;
     public GameObject[] prefabs;
@@ -390,6 +390,7 @@ public class SaveLoadManager : MonoBehaviour
 
         ES2.Delete(folder + "PalmBoxT");
         ES2.Delete(folder + "PalmBoxPids");
+        ES2.Delete(folder + "PalmBoxIds");
         ES2.Delete(folder + "PalmBoxDirt");
         ES2.Delete(folder + "PalmBoxSeed");
         ES2.Delete(folder + "PalmBoxWet");
@@ -473,6 +474,7 @@ public class SaveLoadManager : MonoBehaviour
 
         palmBoxT.Clear ();
         palmBoxPids.Clear ();
+        palmBoxIds.Clear ();
         palmBoxDirt.Clear ();
         palmBoxSeed.Clear ();
         palmBoxWet.Clear ();
@@ -882,6 +884,8 @@ public class SaveLoadManager : MonoBehaviour
         {
             palmBoxT = ES2.LoadList<Transform>(folder + "PalmBoxT");
             palmBoxPids = ES2.LoadList<int>(folder + "PalmBoxPids");
+            // A save from before palm boxes had ids of their own keeps their keys under the parent id.
+            palmBoxIds = ES2.Exists(folder + "PalmBoxIds") ? ES2.LoadList<int>(folder + "PalmBoxIds") : new List<int>(palmBoxPids);
             palmBoxDirt = ES2.LoadList<bool>(folder + "PalmBoxDirt");
             palmBoxSeed = ES2.LoadList<bool>(folder + "PalmBoxSeed");
             palmBoxWet = ES2.LoadList<bool>(folder + "PalmBoxWet");
@@ -1635,9 +1639,9 @@ public class SaveLoadManager : MonoBehaviour
                 pb.gotSeeds = palmBoxSeed[i];
                 pb.wet = palmBoxWet[i];
                 pb.currAnimTime = palmBoxAnimTime[i];
-                // Each palm box gets its parent id before Load. The box's extra per-box keys are
+                // Each palm box gets its own id before Load. The box's extra per-box keys are
                 // named from this id, as RemoveBuildable shows when it deletes them.
-                pb.parentId = palmBoxPids[i];
+                pb.boxId = palmBoxIds[i];
                 pb.Load();
 
                 i++;
@@ -2238,10 +2242,12 @@ public class SaveLoadManager : MonoBehaviour
             case 11:
                 palmBoxT.Add(trans);
                 palmBoxPids.Add(trans.parent.GetComponent<Floor>().id);
-                // The parent id must be set on the palm box before Load, because Load is keyed by
-                // it.
+                // The box's own id, from the shared counter, must be set before Load, because Load
+                // is keyed by it.
                 PalmBox pb = trans.Find("Box").GetComponent<PalmBox>();
-                pb.parentId = trans.parent.GetComponent<Floor>().id;
+                palmBoxIds.Add(floorLastId);
+                pb.boxId = floorLastId;
+                floorLastId++;
                 palmBoxDirt.Add(pb.gotDirt);
                 palmBoxSeed.Add(pb.gotSeeds);
                 palmBoxWet.Add(pb.wet);
@@ -2534,14 +2540,14 @@ public class SaveLoadManager : MonoBehaviour
         {
             if (!palmBoxT[i])
             {
-                // A removed palm box also loses its per-box keys, which are named from its parent
-                // id.
-                ES2.Delete(folder + palmBoxPids[i] + "_WetTimer");
-                ES2.Delete(folder + palmBoxPids[i] + "_Nut_1_Size");
-                ES2.Delete(folder + palmBoxPids[i] + "_Nut_2_Size");
-                ES2.Delete(folder + palmBoxPids[i] + "_Nut_3_Size");
+                // A removed palm box also loses its per-box keys, which are named from its own id.
+                ES2.Delete(folder + palmBoxIds[i] + "_WetTimer");
+                ES2.Delete(folder + palmBoxIds[i] + "_Nut_1_Size");
+                ES2.Delete(folder + palmBoxIds[i] + "_Nut_2_Size");
+                ES2.Delete(folder + palmBoxIds[i] + "_Nut_3_Size");
                 palmBoxT.RemoveAt(i);
                 palmBoxPids.RemoveAt(i);
+                palmBoxIds.RemoveAt(i);
                 palmBoxDirt.RemoveAt(i);
                 palmBoxSeed.RemoveAt(i);
                 palmBoxWet.RemoveAt(i);
@@ -2638,6 +2644,7 @@ public class SaveLoadManager : MonoBehaviour
                 UpdatePalmBox();
                 ES2.Save(palmBoxT, folder + "PalmBoxT");
                 ES2.Save(palmBoxPids, folder + "PalmBoxPids");
+                ES2.Save(palmBoxIds, folder + "PalmBoxIds");
                 ES2.Save(palmBoxDirt, folder + "PalmBoxDirt");
                 ES2.Save(palmBoxSeed, folder + "PalmBoxSeed");
                 ES2.Save(palmBoxWet, folder + "PalmBoxWet");
@@ -2796,6 +2803,7 @@ public class SaveLoadManager : MonoBehaviour
         UpdatePalmBox();
         ES2.Save(palmBoxT, folder + "PalmBoxT");
         ES2.Save(palmBoxPids, folder + "PalmBoxPids");
+        ES2.Save(palmBoxIds, folder + "PalmBoxIds");
         ES2.Save(palmBoxDirt, folder + "PalmBoxDirt");
         ES2.Save(palmBoxSeed, folder + "PalmBoxSeed");
         ES2.Save(palmBoxWet, folder + "PalmBoxWet");

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using PROJECT.Scripts;
 using UnityEngine;
 using Xunit;
@@ -28,8 +29,8 @@ public class WorldTests : GameTest
     /// </summary>
     static PalmBox Plant(float size, bool wet)
     {
-        ES2.Save(size, Slm.floorsIds[0] + "_Nut_1_Size");
         PalmBox box = Place(11).GetComponentInChildren<PalmBox>();
+        ES2.Save(size, box.boxId + "_Nut_1_Size");
         box.gotDirt = box.gotSeeds = true;
         box.wet = wet;
         box.Load();
@@ -352,6 +353,18 @@ public class WorldTests : GameTest
         Assert.Equal(0.001f, box.coconuts[0].currSize);
         Assert.Equal(new Vector3(0.001f, 0.001f, 0.001f), box.coconuts[0].transform.localScale);
         Assert.False(box.coconuts[0].grow);
+    }
+
+    [Fact]
+    public void PalmBoxesOnOneFloorKeepTheirOwnCoconutsAfterLoading()
+    {
+        Load();
+        Place(11).GetComponentInChildren<PalmBox>().coconuts[0].currSize = 0.02f;
+        Place(11).GetComponentInChildren<PalmBox>().coconuts[0].currSize = 0.03f;
+        Slm.Save(11);
+
+        Load();
+        Assert.Equal(new[] { 0.02f, 0.03f }, Slm.palmBoxT.Select(box => box.GetComponentInChildren<PalmBox>().coconuts[0].currSize).OrderBy(size => size));
     }
 
     [Fact]
