@@ -477,7 +477,8 @@ public class CheckFreeSpace : MonoBehaviour
 
 	private void OnTriggerExit(Collider other)
 	{
-		blockers.Remove(other);
+		// A collider destroyed in the trigger sends no exit, so it is dropped here as well.
+		blockers.RemoveWhere(blocker => blocker == other || !blocker);
 		if (!isCeil && blockers.Count == 0)
 		{
 			intersected = false;

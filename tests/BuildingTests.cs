@@ -157,7 +157,7 @@ public class BuildingTests : GameTest
         Assert.False(Find<Interactions>().canBuild);
 
         water.transform.position = at + new Vector3(10f, 0f, 0f);
-        obstacles[1].transform.position = at + new Vector3(10f, 0f, 0f);
+        Object.Destroy(obstacles[1]);
         Run(2 * Frame);
         Assert.False(Find<Interactions>().canBuild);
         obstacles[2].transform.position = at + new Vector3(0f, 0f, 10f);
