@@ -93,7 +93,7 @@ public class CharacterStats : MonoBehaviour
 
 	public void PlayCraft()
 	{
-		FMODUnity.RuntimeManager.PlayOneShot(FMODEvent_craft, base.transform.position);
+		FMODUnity.RuntimeManager.PlayOneShot(FMODEvent_craft, transform.position);
 		AddExp(3);
 	}
 
@@ -122,7 +122,7 @@ public class CharacterStats : MonoBehaviour
 			water.SetActive(false);
 			exp.SetActive(false);
 			TextsDisabler();
-			base.enabled = false;
+			enabled = false;
 			return;
 		}
 		FMODEventInstance_heart_beat.setParameterValue("pl_Health", 100f);

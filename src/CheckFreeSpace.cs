@@ -133,12 +133,12 @@ public class CheckFreeSpace : MonoBehaviour
 			intersected = true;
 			blockers.Add(collision);
 		}
-		if (base.name == "wallPhantom" && collision.name == "thorns")
+		if (name == "wallPhantom" && collision.name == "thorns")
 		{
 			intersected = false;
 			blockers.Remove(collision);
 		}
-		if (base.name == "netPhantom" && collision.name == "thorns")
+		if (name == "netPhantom" && collision.name == "thorns")
 		{
 			intersected = true;
 			blockers.Add(collision);
@@ -147,17 +147,17 @@ public class CheckFreeSpace : MonoBehaviour
 
 	private void Update()
 	{
-		if (base.name == "planksPhantom")
+		if (name == "planksPhantom")
 		{
-			base.transform.localPosition = new Vector3(base.transform.localPosition.x, 0f, base.transform.localPosition.z);
-			base.transform.localEulerAngles = new Vector3(0f, 0f, 0f);
+			transform.localPosition = new Vector3(transform.localPosition.x, 0f, transform.localPosition.z);
+			transform.localEulerAngles = new Vector3(0f, 0f, 0f);
 		}
-		if (base.name == "wallPhantom" || base.name == "doorPhantom" || base.name == "windowPhantom")
+		if (name == "wallPhantom" || name == "doorPhantom" || name == "windowPhantom")
 		{
-			base.transform.localEulerAngles = new Vector3(0f, base.transform.localEulerAngles.y, 0f);
+			transform.localEulerAngles = new Vector3(0f, transform.localEulerAngles.y, 0f);
 			// Walls, doors and windows are blocked only by a bed inside a thin box 2.5 units tall
 			// that rises from their base. This overrides the trigger result.
-			Collider[] wallHits = Physics.OverlapBox(new Vector3(base.transform.position.x, base.transform.position.y + 1.25f, base.transform.position.z), new Vector3(0.1f, 1.25f, 1f), base.transform.rotation);
+			Collider[] wallHits = Physics.OverlapBox(new Vector3(transform.position.x, transform.position.y + 1.25f, transform.position.z), new Vector3(0.1f, 1.25f, 1f), transform.rotation);
 			int bedCount = 0;
 			Collider[] wallColliders = wallHits;
 			foreach (Collider wallHit in wallColliders)
@@ -179,7 +179,7 @@ public class CheckFreeSpace : MonoBehaviour
 		Check();
 		if (isFloor)
 		{
-			Collider[] floorHits = Physics.OverlapBox(base.transform.position, new Vector3(0.5f, 0.05f, 0.5f));
+			Collider[] floorHits = Physics.OverlapBox(transform.position, new Vector3(0.5f, 0.05f, 0.5f));
 			foreach (Collider floorHit in floorHits)
 			{
 				// The !gotRes term makes any overlap count as blocked when materials are short.
@@ -191,13 +191,13 @@ public class CheckFreeSpace : MonoBehaviour
 		}
 		if (isBed)
 		{
-			Collider[] bedHits = Physics.OverlapBox(new Vector3(base.transform.position.x, base.transform.position.y + 0.485f, base.transform.position.z), new Vector3(obX, obY, obZ), base.transform.rotation);
+			Collider[] bedHits = Physics.OverlapBox(new Vector3(transform.position.x, transform.position.y + 0.485f, transform.position.z), new Vector3(obX, obY, obZ), transform.rotation);
 			int supportCount = 0;
 			int obstacleCount = 0;
 			Collider[] bedColliders = bedHits;
 			foreach (Collider bedHit in bedColliders)
 			{
-				if ((bool)bedHit)
+				if (bedHit)
 				{
 					if (bedHit.name == "Floor(Clone)" || bedHit.name == "Ceil(Clone)")
 					{
@@ -205,7 +205,7 @@ public class CheckFreeSpace : MonoBehaviour
 						continue;
 					}
 				}
-				if ((bool)bedHit && bedHit.name != "planks" && bedHit.name != "SpikesBlocker" && bedHit.name != "PropsSinker" && bedHit.name != "CharBlocker" && bedHit.name != "SharkSinker" && bedHit.name != "Trigger" && bedHit.name != "bedPhantom" && bedHit.name != "Jumper")
+				if (bedHit && bedHit.name != "planks" && bedHit.name != "SpikesBlocker" && bedHit.name != "PropsSinker" && bedHit.name != "CharBlocker" && bedHit.name != "SharkSinker" && bedHit.name != "Trigger" && bedHit.name != "bedPhantom" && bedHit.name != "Jumper")
 				{
 					obstacleCount++;
 				}
@@ -223,7 +223,7 @@ public class CheckFreeSpace : MonoBehaviour
 		}
 		if (isPalmbox)
 		{
-			Collider[] palmboxHits = Physics.OverlapBox(new Vector3(base.transform.position.x, base.transform.position.y + 1.5f, base.transform.position.z), new Vector3(0.5f, 1f, 0.5f));
+			Collider[] palmboxHits = Physics.OverlapBox(new Vector3(transform.position.x, transform.position.y + 1.5f, transform.position.z), new Vector3(0.5f, 1f, 0.5f));
 			foreach (Collider palmboxHit in palmboxHits)
 			{
 				if (palmboxHit.name != "palmboxPhantom" || !gotRes)
@@ -234,7 +234,7 @@ public class CheckFreeSpace : MonoBehaviour
 		}
 		if (isCeil)
 		{
-			Collider[] ceilHits = Physics.OverlapBox(base.transform.position, new Vector3(1.01f, 0.05f, 1.01f));
+			Collider[] ceilHits = Physics.OverlapBox(transform.position, new Vector3(1.01f, 0.05f, 1.01f));
 			int columnCount = 0;
 			int wallCount = 0;
 			int ceilCount = 0;

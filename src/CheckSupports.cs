@@ -30,7 +30,7 @@ public class CheckSupports : MonoBehaviour
 		GameObject[] raftObjects = rafts;
 		foreach (GameObject raft in raftObjects)
 		{
-			if ((bool)raft && raft.name == "Ceil(Clone)")
+			if (raft && raft.name == "Ceil(Clone)")
 			{
 				raft.GetComponent<Floor>().CheckSupport();
 			}

@@ -31,12 +31,12 @@ public class Coconut : MonoBehaviour
 	private void Awake()
 	{
 		wm = GameObject.Find("WeatherMaster").GetComponent<WeatherMaster>();
-		pb = base.transform.parent.parent.GetComponent<PalmBox>();
+		pb = transform.parent.parent.GetComponent<PalmBox>();
 	}
 
 	private void Start()
 	{
-		base.transform.localScale = new Vector3(currSize, currSize, currSize);
+		transform.localScale = new Vector3(currSize, currSize, currSize);
 	}
 
 	private IEnumerator Grow()
@@ -48,16 +48,16 @@ public class Coconut : MonoBehaviour
 				yield return null;
 			}
 			currSize += 1E-05f;
-			base.transform.localScale = new Vector3(currSize, currSize, currSize);
+			transform.localScale = new Vector3(currSize, currSize, currSize);
 			// Real-time waits keep growing during time scaling. Each step adds 1e-5, so about 3000
 			// steps, roughly 25 minutes of wet time, take it from 0.001 to 0.03.
 			yield return new WaitForSecondsRealtime(0.5f);
 		}
 		currSize = 0.001f;
-		base.transform.localScale = new Vector3(currSize, currSize, currSize);
+		transform.localScale = new Vector3(currSize, currSize, currSize);
 		GameObject go = Object.Instantiate(coconut);
-		go.transform.position = base.transform.position;
-		go.transform.rotation = base.transform.rotation;
+		go.transform.position = transform.position;
+		go.transform.rotation = transform.rotation;
 		go.transform.parent = parent;
 		grow = false;
 	}
@@ -83,7 +83,7 @@ public class Coconut : MonoBehaviour
 		}
 		t = 0f;
 		currSize = 0.001f;
-		base.transform.localScale = new Vector3(currSize, currSize, currSize);
+		transform.localScale = new Vector3(currSize, currSize, currSize);
 		waitTimer = Random.Range(1, 60);
 		// The grow flag stops overlapping coroutines. It clears only when a coconut has been
 		// spawned.

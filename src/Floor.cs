@@ -17,7 +17,7 @@ public class Floor : MonoBehaviour
 	/// </summary>
 	public void CheckSupport()
 	{
-		Collider[] ceilHits = Physics.OverlapBox(base.transform.position, new Vector3(1.01f, 0.05f, 1.01f));
+		Collider[] ceilHits = Physics.OverlapBox(transform.position, new Vector3(1.01f, 0.05f, 1.01f));
 		int supportCount = 0;
 		int ceilCount = 0;
 		foreach (Collider ceilHit in ceilHits)
@@ -28,14 +28,14 @@ public class Floor : MonoBehaviour
 			}
 			// This ceiling's own collider is in the box too; a phantom's never is, so it is left
 			// out of the count.
-			if (ceilHit.name == "Ceil(Clone)" && ceilHit.transform != base.transform)
+			if (ceilHit.name == "Ceil(Clone)" && ceilHit.transform != transform)
 			{
 				ceilCount++;
 			}
 		}
 		if (supportCount == 0 && ceilCount <= 2)
 		{
-			SaveLoadManager.Instance.RemoveBuildable(base.gameObject);
+			SaveLoadManager.Instance.RemoveBuildable(gameObject);
 		}
 	}
 }

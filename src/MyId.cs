@@ -55,7 +55,7 @@ public class MyId : MonoBehaviour
 
 
         if (active_toggles.Count > 0)
-            toggle = (Toggle)active_toggles.Last();
+            toggle = active_toggles.Last();
 
         return toggle;
     }

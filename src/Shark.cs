@@ -28,8 +28,8 @@ public class Shark : MonoBehaviour
 	private void Update()
 	{
 		// Keeps its own depth and closes in on the player's x and z.
-		Vector3 target = new Vector3(player.position.x, base.transform.position.y, player.position.z);
-		base.transform.position = Vector3.MoveTowards(base.transform.position, target, speed * Time.deltaTime);
+		Vector3 target = new Vector3(player.position.x, transform.position.y, player.position.z);
+		transform.position = Vector3.MoveTowards(transform.position, target, speed * Time.deltaTime);
 	}
 
 	private void OnTriggerEnter(Collider other)
