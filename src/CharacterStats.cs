@@ -99,13 +99,11 @@ public class CharacterStats : MonoBehaviour
 
 	public void TextsDisabler()
 	{
-		GameObject[] craftTextObjects = craftTexts;
-		foreach (GameObject craftText in craftTextObjects)
+		foreach (GameObject craftText in craftTexts)
 		{
 			craftText.SetActive(false);
 		}
-		GameObject[] buildTextObjects = buildTexts;
-		foreach (GameObject buildText in buildTextObjects)
+		foreach (GameObject buildText in buildTexts)
 		{
 			buildText.SetActive(false);
 		}

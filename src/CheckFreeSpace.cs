@@ -159,8 +159,7 @@ public class CheckFreeSpace : MonoBehaviour
 			// that rises from their base. This overrides the trigger result.
 			Collider[] wallHits = Physics.OverlapBox(new Vector3(transform.position.x, transform.position.y + 1.25f, transform.position.z), new Vector3(0.1f, 1.25f, 1f), transform.rotation);
 			int bedCount = 0;
-			Collider[] wallColliders = wallHits;
-			foreach (Collider wallHit in wallColliders)
+			foreach (Collider wallHit in wallHits)
 			{
 				if (wallHit.name == "bed")
 				{
@@ -194,8 +193,7 @@ public class CheckFreeSpace : MonoBehaviour
 			Collider[] bedHits = Physics.OverlapBox(new Vector3(transform.position.x, transform.position.y + 0.485f, transform.position.z), new Vector3(obX, obY, obZ), transform.rotation);
 			int supportCount = 0;
 			int obstacleCount = 0;
-			Collider[] bedColliders = bedHits;
-			foreach (Collider bedHit in bedColliders)
+			foreach (Collider bedHit in bedHits)
 			{
 				if (bedHit)
 				{
@@ -241,8 +239,7 @@ public class CheckFreeSpace : MonoBehaviour
 			int doorCount = 0;
 			int windowCount = 0;
 			int palmBoxCount = 0;
-			Collider[] ceilColliders = ceilHits;
-			foreach (Collider ceilHit in ceilColliders)
+			foreach (Collider ceilHit in ceilHits)
 			{
 				if (ceilHit.name == "Column(Clone)")
 				{
@@ -327,8 +324,7 @@ public class CheckFreeSpace : MonoBehaviour
 	{
 		q1total = 0;
 		q2total = 0;
-		Pickable[] slotArray = slots;
-		foreach (Pickable pickable in slotArray)
+		foreach (Pickable pickable in slots)
 		{
 			if (pickable.propID[0] == neededIds[0])
 			{
@@ -390,8 +386,7 @@ public class CheckFreeSpace : MonoBehaviour
 				// 999 works as "no stack found yet". slot1Lowest stays from the previous loop
 				// pass, so this loop relies on Check having confirmed the materials.
 				q1lowest = 999;
-				Pickable[] slotArray = slots;
-				foreach (Pickable pickable in slotArray)
+				foreach (Pickable pickable in slots)
 				{
 					if (pickable.propID[0] == neededIds[0])
 					{
@@ -421,8 +416,7 @@ public class CheckFreeSpace : MonoBehaviour
 			while (q1need > 0)
 			{
 				q1lowest = 999;
-				Pickable[] slotArray2 = slots;
-				foreach (Pickable pickable2 in slotArray2)
+				foreach (Pickable pickable2 in slots)
 				{
 					if (pickable2.propID[0] == neededIds[0])
 					{
@@ -447,8 +441,7 @@ public class CheckFreeSpace : MonoBehaviour
 			while (q2need > 0)
 			{
 				q2lowest = 999;
-				Pickable[] slotArray3 = slots;
-				foreach (Pickable pickable3 in slotArray3)
+				foreach (Pickable pickable3 in slots)
 				{
 					if (pickable3.propID[0] == neededIds[1])
 					{

@@ -27,8 +27,7 @@ public class CheckSupports : MonoBehaviour
 	{
 		checkNow = false;
 		GameObject[] rafts = GameObject.FindGameObjectsWithTag("Ceil");
-		GameObject[] raftObjects = rafts;
-		foreach (GameObject raft in raftObjects)
+		foreach (GameObject raft in rafts)
 		{
 			if (raft && raft.name == "Ceil(Clone)")
 			{

@@ -17,8 +17,7 @@ public class ChestCells : MonoBehaviour
 	{
 		chest = actionsScript.chest;
 		int index = 0;
-		MyId[] cells = myIdScripts;
-		foreach (MyId myId in cells)
+		foreach (MyId myId in myIdScripts)
 		{
 			myId.slot = chest.slots[index];
 			myId.enabled = true;
@@ -29,13 +28,10 @@ public class ChestCells : MonoBehaviour
 
 	public void MyIdEnable()
 	{
-		int index = 0;
-		MyId[] cells = myIdScripts;
-		foreach (MyId myId in cells)
+		foreach (MyId myId in myIdScripts)
 		{
 			myId.enabled = true;
 			myId.SetID_in_that_cell();
-			index++;
 		}
 	}
 

@@ -127,16 +127,14 @@ public class SaveLoadManager : MonoBehaviour
     /// </summary>
     public void LangRu()
     {
-        LanguageManager HI = LanguageManager.Instance;
-        HI.ChangeLanguage("ru");
+        LanguageManager.Instance.ChangeLanguage("ru");
         tutorManager.lang = 2;
         ES2.Save(2, "Lang");
     }
 
     public void LangEn()
     {
-        LanguageManager HI = LanguageManager.Instance;
-        HI.ChangeLanguage("en");
+        LanguageManager.Instance.ChangeLanguage("en");
         tutorManager.lang = 1;
         ES2.Save(1, "Lang");
     }
@@ -624,8 +622,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             if (ES2.Load<int>("Lang") == 2)
             {
-                LanguageManager HI = LanguageManager.Instance;
-                HI.ChangeLanguage("ru");
+                LanguageManager.Instance.ChangeLanguage("ru");
                 tutorManager.lang = 2;
 
                 langToggle.SetToggleValue(false);
@@ -633,8 +630,7 @@ public class SaveLoadManager : MonoBehaviour
 
             if (ES2.Load<int>("Lang") == 1)
             {
-                LanguageManager HI = LanguageManager.Instance;
-                HI.ChangeLanguage("en");
+                LanguageManager.Instance.ChangeLanguage("en");
                 tutorManager.lang = 1;
             }
         }

@@ -80,13 +80,12 @@ public class GUI_manager : MonoBehaviour {
     /// trigger.
     /// </summary>
     public void GUI_MainMenu (bool value) {
-        bool check = true; // Условие того, что выбрано - Игровое Меню
         if (value == false) { // Если ничего не выбрано или что-либо выбираеться...
             if (mainMenu_IsActive) { // значение об активности герб-меню = true (активно - да)
                 mainMenu.SetTrigger ("Hide"); // анимация скрытия тоддлбара (в аниматоре: Hide)
                 mainMenu_IsActive = false; // значение об активности герб-меню = false (активно - нет)
             }
-        } else if (value == check) { // если выбрано меню игры
+        } else if (value == true) { // если выбрано меню игры
             if (!mainMenu_IsActive) { // значение об активности герб-меню = false (активно - нет)
                 mainMenu.SetTrigger ("Show"); // анимация показа ищи в аниматоре
                 mainMenu_IsActive = true; // значение об активности герб-меню = true (активно - да)
@@ -100,7 +99,6 @@ public class GUI_manager : MonoBehaviour {
     /// flag, so one may already be in the target state.
     /// </summary>
     public void GUI_GameplayMenu (bool value) {
-        bool checker = true; // Условие того, что выбрано - Игровое Меню
         if (value == false) { // Если ничего не выбрано или что-либо выбираеться...
             if (gameplayMainFrame_IsActive) { // значение об активности панэли = true (активно - да)
                 GameplayMainFrame.SetTrigger ("Hide"); // анимация скрытия тоддлбара (в аниматоре: Hide)
@@ -110,7 +108,7 @@ public class GUI_manager : MonoBehaviour {
                 BotFastInventoryPanel.SetTrigger ("Hide"); // анимация скрытия тоддлбара (в аниматоре: Hide)
                 fast_inventory_panel_is_active = false; // значение об активности панэли = false (активно - нет)
             }
-        } else if (value == checker) { // если выбрано меню игры
+        } else if (value == true) { // если выбрано меню игры
             if (!gameplayMainFrame_IsActive) { // значение об активности панэли = false (активно - нет)
                 GameplayMainFrame.SetTrigger ("Show"); // анимация показа ищи в аниматоре
                 gameplayMainFrame_IsActive = true; // значение об активности панэли = true (активно - да)
@@ -127,13 +125,12 @@ public class GUI_manager : MonoBehaviour {
 	/// craft and build menus.
 	/// </summary>
 	public void GUI_BotPanel (bool value) {
-        bool checker = true; // Условие того, что выбрано - Нижняя панэль
         if (value == false) { // Если ничего не выбрано или что-либо выбираеться...
 			if (fast_inventory_panel_is_active) { // значение показа быстрых иконок = true (активно - да)
                 BotFastInventoryPanel.SetTrigger ("Hide"); // анимация скрытия тоддлбара (в аниматоре: Hide)
                 fast_inventory_panel_is_active = false; // значение об активности панэли = false (активно - нет)
             }
-        } else if (value == checker) { // если выбран показ
+        } else if (value == true) { // если выбран показ
             if (!fast_inventory_panel_is_active) { // значение об активности панэли = false (активно - нет)
                 BotFastInventoryPanel.SetTrigger ("Show"); // анимация показа ищи в аниматоре
                 fast_inventory_panel_is_active = true; // значение об активности панэли = true (активно - да)
@@ -146,14 +143,13 @@ public class GUI_manager : MonoBehaviour {
 	/// back on its own.
 	/// </summary>
 	public void GUI_DeadScreen (bool value) {
-        bool checker = true; // Условие того, что выбрано - Экран смерти
 		GUI_BotPanel(false);
         if (value == false) { // Если ничего не выбрано или что-либо выбираеться...
 			if (deadScreen_IsActive) { // значение об активности экрана = true (активно - да)
                 deadScreen.SetTrigger ("Hide"); // анимация скрытия тоддлбара (в аниматоре: Hide)
                 deadScreen_IsActive = false; // значение об активности экрана = false (активно - нет)
             }
-        } else if (value == checker) { // если выбран показ
+        } else if (value == true) { // если выбран показ
             if (!deadScreen_IsActive) { // значение об активности экрана = false (активно - нет)
                 deadScreen.SetTrigger ("Show"); // анимация показа ищи в аниматоре
                 deadScreen_IsActive = true; // значение об активности экрана = true (активно - да)
@@ -167,14 +163,12 @@ public class GUI_manager : MonoBehaviour {
     /// also clears the selected cell so no item stays highlighted.
     /// </summary>
     public void GUI_InventoryMenu (bool value) {
-        bool check = value;
-
         // Without the Animator nothing else runs, including the dimming and hotbar changes.
         if (InventoryPanel == null) {
             print ("Я не могу заставить анимироваться [InventoryPanel] если ты мне её не дал :C");
             return;
         } // Если чего-то нет, то нехер пытаться, суки!
-        if (check == true) {
+        if (value == true) {
             if (!InventoryPanel_IsActive) {
                 InventoryPanel_IsActive = true;
                 InventoryPanel.SetTrigger ("Show");
@@ -204,13 +198,11 @@ public class GUI_manager : MonoBehaviour {
     /// Unlike the inventory, crafting hides the hotbar while open and brings it back on close.
     /// </summary>
     public void GUI_CraftMenu (bool value) {
-        bool check = value;
-
         if (CraftingPanel == null) {
             print ("Вася, ты Дурак? Я не могу заставить анимироваться [CraftingPanel] если ты мне её не дал :C");
             return;
         } // Если чего-то нет, то нехер пытаться, суки!
-        if (check == true) {
+        if (value == true) {
             if (!CraftingPanel_IsActive) {
                 CraftingPanel_IsActive = true;
                 CraftingPanel.SetTrigger ("Show");
@@ -240,13 +232,11 @@ public class GUI_manager : MonoBehaviour {
     /// chosen item.
     /// </summary>
     public void GUI_BuildMenu (bool is_active) {
-        bool check1 = is_active;
-
         if (BuildPanel == null) {
             print ("Вася, ты Дурак? Я не могу заставить анимироваться [BuildPanel] если ты мне её не дал :C");
             return;
         } // Если чего-то нет, то нехер пытаться, суки!
-        if (check1 == true) {
+        if (is_active == true) {
             if (!BuildPanel_IsActive) {
                 BuildPanel_IsActive = true;
                 BuildPanel.SetTrigger ("Show");
@@ -305,13 +295,12 @@ public class GUI_manager : MonoBehaviour {
 
 
     public void GUI_SettingsPanel (bool value) {
-        bool check = true; // Условие того, что выбрано - Панэль настроек
         if (value == false) { // Если ничего не выбрано или что-либо выбираеться...
             if (settingPanel_IsActive) { // значение об активности панэли = true (активно - да)
                 settingPanel.SetTrigger ("Hide"); // анимация скрытия тоддлбара (в аниматоре: Hide)
                 settingPanel_IsActive = false; // значение об активности панэли = false (активно - нет)
             }
-        } else if (value == check) { // если выбран показ
+        } else if (value == true) { // если выбран показ
             if (!settingPanel_IsActive) { // значение об активности панэли = false (активно - нет)
                 settingPanel.SetTrigger ("Show"); // анимация показа ищи в аниматоре
                 settingPanel_IsActive = true; // значение об активности панэли = true (активно - да)
@@ -320,13 +309,12 @@ public class GUI_manager : MonoBehaviour {
     }
 
     public void GUI_NewGameAcceptPanel (bool value) {
-        bool check = true; // Условие того, что выбрано - Панэль с удалением игры
         if (value == false) { // Если ничего не выбрано или что-либо выбираеться...
             if (newGameAcceptPanel_IsActive) { // значение об активности панэли = true (активно - да)
                 newGameAcceptPanel.SetTrigger ("Hide"); // анимация скрытия тоддлбара (в аниматоре: Hide)
                 newGameAcceptPanel_IsActive = false; // значение об активности панэли = false (активно - нет)
             }
-        } else if (value == check) { // если выбран показ
+        } else if (value == true) { // если выбран показ
             if (!newGameAcceptPanel_IsActive) { // значение об активности панэли = false (активно - нет)
                 newGameAcceptPanel.SetTrigger ("Show"); // анимация показа ищи в аниматоре
                 newGameAcceptPanel_IsActive = true; // значение об активности панэли = true (активно - да)

@@ -323,9 +323,7 @@ public class ItemInfo_Manager : MonoBehaviour {
     /// minus one; an id of 3 reads the fourth sprite.
     /// </summary>
     public Sprite FindSprite_ByID (int id) {
-        Sprite go = null;
-        go = Sprites_by_id[id];
-        return go;
+        return Sprites_by_id[id];
     }
 
     /// <summary>
