@@ -293,18 +293,18 @@ public class CheckFreeSpace : MonoBehaviour
 			}
 			if (intersected)
 			{
-				foreach (MeshRenderer renderer2 in phantomScript.renderers)
+				foreach (MeshRenderer renderer in phantomScript.renderers)
 				{
-					renderer2.material.color = new Vector4(1f, 0f, 0f, 0.39215f);
+					renderer.material.color = new Vector4(1f, 0f, 0f, 0.39215f);
 				}
 				builder.canBuild = false;
 				buttonCantBuild.SetActive(true);
 			}
 			else
 			{
-				foreach (MeshRenderer renderer3 in phantomScript.renderers)
+				foreach (MeshRenderer renderer in phantomScript.renderers)
 				{
-					renderer3.material.color = new Vector4(0f, 1f, 0f, 0.39215f);
+					renderer.material.color = new Vector4(0f, 1f, 0f, 0.39215f);
 				}
 				builder.canBuild = true;
 				buttonCantBuild.SetActive(false);
@@ -416,14 +416,14 @@ public class CheckFreeSpace : MonoBehaviour
 			while (q1need > 0)
 			{
 				q1lowest = 999;
-				foreach (Pickable pickable2 in slots)
+				foreach (Pickable pickable in slots)
 				{
-					if (pickable2.propID[0] == neededIds[0])
+					if (pickable.propID[0] == neededIds[0])
 					{
-						if (pickable2.quantity[0] < q1lowest)
+						if (pickable.quantity[0] < q1lowest)
 						{
-							q1lowest = pickable2.quantity[0];
-							slot1Lowest = pickable2;
+							q1lowest = pickable.quantity[0];
+							slot1Lowest = pickable;
 						}
 					}
 				}
@@ -441,14 +441,14 @@ public class CheckFreeSpace : MonoBehaviour
 			while (q2need > 0)
 			{
 				q2lowest = 999;
-				foreach (Pickable pickable3 in slots)
+				foreach (Pickable pickable in slots)
 				{
-					if (pickable3.propID[0] == neededIds[1])
+					if (pickable.propID[0] == neededIds[1])
 					{
-						if (pickable3.quantity[0] < q2lowest)
+						if (pickable.quantity[0] < q2lowest)
 						{
-							q2lowest = pickable3.quantity[0];
-							slot2Lowest = pickable3;
+							q2lowest = pickable.quantity[0];
+							slot2Lowest = pickable;
 						}
 					}
 				}

@@ -26,15 +26,15 @@ public class CheckSupports : MonoBehaviour
 	public void CheckNow()
 	{
 		checkNow = false;
-		GameObject[] rafts = GameObject.FindGameObjectsWithTag("Ceil");
-		foreach (GameObject raft in rafts)
+		GameObject[] ceils = GameObject.FindGameObjectsWithTag("Ceil");
+		foreach (GameObject ceil in ceils)
 		{
-			if (raft && raft.name == "Ceil(Clone)")
+			if (ceil && ceil.name == "Ceil(Clone)")
 			{
-				raft.GetComponent<Floor>().CheckSupport();
+				ceil.GetComponent<Floor>().CheckSupport();
 			}
-			// Meeting the last raft object marks one finished pass and queues the next pass.
-			if (raft == rafts[rafts.Length - 1])
+			// Meeting the last ceiling marks one finished pass and queues the next pass.
+			if (ceil == ceils[ceils.Length - 1])
 			{
 				numOfChecks++;
 				checkNow = true;

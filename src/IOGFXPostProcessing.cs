@@ -289,11 +289,11 @@ public class IOGFXPostProcessing : MonoBehaviour {
 		// The camera is moved down 1.5 units only long enough to read its view matrix, then put
 		// back. The stored _lastVP uses this lowered viewpoint.
 		transform.position = new Vector3(transform.position.x,transform.position.y-1.5f,transform.position.z);
-		Matrix4x4 P1 = GetComponent<Camera>().worldToCameraMatrix;
-		Matrix4x4 R = GetComponent<Camera>().projectionMatrix;
+		Matrix4x4 view = GetComponent<Camera>().worldToCameraMatrix;
+		Matrix4x4 projection = GetComponent<Camera>().projectionMatrix;
 		transform.position = new Vector3(transform.position.x,transform.position.y+1.5f,transform.position.z);
 		
-		Matrix4x4 mhybridVP = R * P1;
+		Matrix4x4 mhybridVP = projection * view;
 		Shader.SetGlobalMatrix("_lastVP", mhybridVP);
 	}
 

@@ -861,7 +861,7 @@ public class SaveLoadManager : MonoBehaviour
             }
             else
             {
-                foreach (var HIHI in furnaceT)
+                foreach (var furnace in furnaceT)
                 {
                     furnaceFat.Add(false);
                 }
@@ -955,7 +955,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in floorsT.ToArray())
+            foreach (Transform placeholder in floorsT.ToArray())
             {
                 // The stored y and rotation are not used: floors always sit at height 1 and are
                 // turned 25 degrees, and only x and z come from the save.
@@ -979,7 +979,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in wallsT.ToArray())
+            foreach (Transform placeholder in wallsT.ToArray())
             {
                 int j = 0;
                 GameObject wall = Instantiate(prefabs[1]);
@@ -1074,7 +1074,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in columnsT.ToArray())
+            foreach (Transform placeholder in columnsT.ToArray())
             {
                 int j = 0;
                 GameObject column = Instantiate(prefabs[9]);
@@ -1124,7 +1124,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in spikesT.ToArray())
+            foreach (Transform placeholder in spikesT.ToArray())
             {
                 int j = 0;
                 GameObject spikes = Instantiate(prefabs[12]);
@@ -1151,7 +1151,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HI in netT.ToArray())
+            foreach (Transform placeholder in netT.ToArray())
             {
                 int j = 0;
                 GameObject net = Instantiate(prefabs[15]);
@@ -1178,7 +1178,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HI in bedsT.ToArray())
+            foreach (Transform placeholder in bedsT.ToArray())
             {
                 int j = 0;
                 GameObject bed = Instantiate(prefabs[16]);
@@ -1227,7 +1227,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HI in tablesT.ToArray())
+            foreach (Transform placeholder in tablesT.ToArray())
             {
                 int j = 0;
                 GameObject table = Instantiate(prefabs[17]);
@@ -1276,7 +1276,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in doorsT.ToArray())
+            foreach (Transform placeholder in doorsT.ToArray())
             {
                 int j = 0;
                 GameObject door = Instantiate(prefabs[2]);
@@ -1343,7 +1343,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in windowsT.ToArray())
+            foreach (Transform placeholder in windowsT.ToArray())
             {
                 int j = 0;
                 GameObject window = Instantiate(prefabs[8]);
@@ -1410,7 +1410,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in watermakerT.ToArray())
+            foreach (Transform placeholder in watermakerT.ToArray())
             {
                 int j = 0;
                 GameObject newMaker = Instantiate(prefabs[5]);
@@ -1493,7 +1493,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in furnaceT.ToArray())
+            foreach (Transform placeholder in furnaceT.ToArray())
             {
                 int j = 0;
                 GameObject newPlace = Instantiate(prefabs[6]);
@@ -1572,7 +1572,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HI in palmBoxT.ToArray())
+            foreach (Transform placeholder in palmBoxT.ToArray())
             {
                 int j = 0;
                 GameObject box = Instantiate(prefabs[11]);
@@ -1648,7 +1648,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in floorTorchT.ToArray())
+            foreach (Transform placeholder in floorTorchT.ToArray())
             {
                 int j = 0;
                 GameObject newPlace = Instantiate(prefabs[14]);
@@ -1723,7 +1723,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in chestsT.ToArray())
+            foreach (Transform placeholder in chestsT.ToArray())
             {
                 int j = 0;
                 GameObject newChest = Instantiate(prefabs[7]);
@@ -1802,7 +1802,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in stairsT.ToArray())
+            foreach (Transform placeholder in stairsT.ToArray())
             {
                 if (stairsT[i].gameObject.name == "Easy Save 2 Loaded Component")
                 {
@@ -1879,7 +1879,7 @@ public class SaveLoadManager : MonoBehaviour
         {
             int i = 0;
 
-            foreach (Transform HIHI in ceilsT.ToArray())
+            foreach (Transform placeholder in ceilsT.ToArray())
             {
                 if (ceilsT[i].gameObject.name == "Easy Save 2 Loaded Component")
                 {
@@ -2818,11 +2818,11 @@ public class SaveLoadManager : MonoBehaviour
     public void TorchUpdate()
     {
         int i = 0;
-        foreach (Transform HIHI in wallsT)
+        foreach (Transform wall in wallsT)
         {
-            if (HIHI.name != "Easy Save 2 Loaded Component")
+            if (wall.name != "Easy Save 2 Loaded Component")
             {
-                WallTorchController wallTorchController = HIHI.GetComponent<WallTorchController>();
+                WallTorchController wallTorchController = wall.GetComponent<WallTorchController>();
                 hasTorches[i] = wallTorchController.hasTorches;
                 torchActive[i] = wallTorchController.activeTorch;
                 torchRTimer[i] = wallTorchController.timerR;
@@ -2836,11 +2836,11 @@ public class SaveLoadManager : MonoBehaviour
     void FloorTorchUpdate()
     {
         int i = 0;
-        foreach (Transform HIHI in floorTorchT)
+        foreach (Transform torch in floorTorchT)
         {
-            if (HIHI.name != "Easy Save 2 Loaded Component")
+            if (torch.name != "Easy Save 2 Loaded Component")
             {
-                FloorTorch floorTorch = HIHI.GetComponent<FloorTorch>();
+                FloorTorch floorTorch = torch.GetComponent<FloorTorch>();
                 floorTorchFat[i] = floorTorch.gotFat;
                 floorTorchActive[i] = floorTorch.isActive;
                 floorTorchTimer[i] = floorTorch.timer;
@@ -2856,11 +2856,11 @@ public class SaveLoadManager : MonoBehaviour
     public void FurnacesUpdate()
     {
         int i = 0;
-        foreach (Transform HIHI in furnaceT)
+        foreach (Transform furnace in furnaceT)
         {
-            if (HIHI.name != "Easy Save 2 Loaded Component")
+            if (furnace.name != "Easy Save 2 Loaded Component")
             {
-                FirePlace newPlace = HIHI.GetComponentInChildren<FirePlace>();
+                FirePlace newPlace = furnace.GetComponentInChildren<FirePlace>();
                 furnaceWood[i] = newPlace.gotWood;
                 furnaceFood[i] = newPlace.gotFood;
                 furnaceType[i] = newPlace.foodType;
@@ -2876,11 +2876,11 @@ public class SaveLoadManager : MonoBehaviour
     public void WatermakersUpdate()
     {
         int i = 0;
-        foreach (Transform HIHI in watermakerT)
+        foreach (Transform maker in watermakerT)
         {
-            if (HIHI.name != "Easy Save 2 Loaded Component")
+            if (maker.name != "Easy Save 2 Loaded Component")
             {
-                WaterMaker newMaker = HIHI.GetComponentInChildren<WaterMaker>();
+                WaterMaker newMaker = maker.GetComponentInChildren<WaterMaker>();
                 watermakerWood[i] = newMaker.gotWood;
                 watermakerWater[i] = newMaker.gotWater;
                 watermakerCup[i] = newMaker.gotCup;
@@ -2900,7 +2900,7 @@ public class SaveLoadManager : MonoBehaviour
     void UpdateFloorHP()
     {
         int i = 0;
-        foreach (Transform HIHI in floorsT)
+        foreach (Transform floor in floorsT)
         {
             floorHealth[i] = floorsT[i].GetComponent<Floor>().health;
             i++;
@@ -2914,7 +2914,7 @@ public class SaveLoadManager : MonoBehaviour
     void UpdatePalmBox()
     {
         int i = 0;
-        foreach (Transform HIHI in palmBoxT)
+        foreach (Transform box in palmBoxT)
         {
             PalmBox pb = palmBoxT[i].Find("Box").GetComponent<PalmBox>();
             palmBoxDirt[i] = pb.gotDirt;

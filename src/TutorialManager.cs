@@ -720,8 +720,8 @@ public class TutorialManager : MonoBehaviour
         ES2.Save(step, "TutorStage");
         // Checks the hotbar rather than the inventory slots, because the next page is about moving
         // the hammer onto the hotbar.
-        int hummer = hotbar.Where(slot => slot.propID[0] == 12).Sum(slot => slot.quantity[0]);
-        if (hummer < 1)
+        int hammer = hotbar.Where(slot => slot.propID[0] == 12).Sum(slot => slot.quantity[0]);
+        if (hammer < 1)
         {
             pageAnims[8].SetTrigger("Show");
         }
@@ -738,9 +738,9 @@ public class TutorialManager : MonoBehaviour
     public void Tutor_7()
     {
         questInfoAnim.SetTrigger("Show");
-        int a = hotbar.Where(slot => slot.propID[0] == 12).Sum(slot => slot.quantity[0]);
+        int hammer = hotbar.Where(slot => slot.propID[0] == 12).Sum(slot => slot.quantity[0]);
 
-        if (a < 1)
+        if (hammer < 1)
         {
             switch (lang)
             {

@@ -87,16 +87,16 @@ public class ItemInfo_Manager : MonoBehaviour {
             if (debug) print ("[Ответ] ВЫКЛЮЧЕН");
             // When switching cells, the old toggle's off event may arrive while another toggle in
             // the group is on.
-            Toggle asd = my_id_script.LastToggleInGroup ();
-            if (asd != null) { // проверка на "нет ни одного активного" включенного трансформа
+            Toggle lastToggle = my_id_script.LastToggleInGroup ();
+            if (lastToggle != null) { // проверка на "нет ни одного активного" включенного трансформа
                 if (debug) print ("[Проверка] не отрицателен ли id");
                 // An active toggle with id 0 counts as nothing chosen, so the panel is hidden and
                 // the stored choice is cleared.
-                if (asd.GetComponent<MyId> ().id != 0) { // Проверка на не 0 ИД
+                if (lastToggle.GetComponent<MyId> ().id != 0) { // Проверка на не 0 ИД
                     if (debug) print ("[Ответ] НЕ, ВСЁ НОРМ");
                     if (debug) print ("[Проверка] сравниваю  ID");
                     // If the toggle still on has this same id, the shared panel must stay visible.
-                    if (my_id_script.id == asd.gameObject.GetComponent<MyId> ().id) { // Проверка на равенство ИД
+                    if (my_id_script.id == lastToggle.gameObject.GetComponent<MyId> ().id) { // Проверка на равенство ИД
                         if (debug) print ("[Ответ] РАВНЫ");
                         if (debug) print ("ниче не делаю");
                     } else { // Проверка на равенство ИД
@@ -145,13 +145,13 @@ public class ItemInfo_Manager : MonoBehaviour {
             }
         } else { // ИНАЧЕ (! ВЫКЛЮЧЕН)
             if (debug) print ("[Ответ] ВЫКЛЮЧЕН");
-            Toggle asd = my_id_script.LastToggleInGroup ();
-            if (asd != null) { // проверка на "нет ни одного активного" включенного трансформа
+            Toggle lastToggle = my_id_script.LastToggleInGroup ();
+            if (lastToggle != null) { // проверка на "нет ни одного активного" включенного трансформа
                 if (debug) print ("[Проверка] не отрицателен ли id");
-                if (asd.GetComponent<MyId> ().id != 0) { // Проверка на не 0 ИД
+                if (lastToggle.GetComponent<MyId> ().id != 0) { // Проверка на не 0 ИД
                     if (debug) print ("[Ответ] НЕ, ВСЁ НОРМ");
                     if (debug) print ("[Проверка] сравниваю  ID");
-                    if (my_id_script.id == asd.gameObject.GetComponent<MyId> ().id) { // Проверка на равенство ИД
+                    if (my_id_script.id == lastToggle.gameObject.GetComponent<MyId> ().id) { // Проверка на равенство ИД
                         if (debug) print ("[Ответ] РАВНЫ");
                         if (debug) print ("ниче не делаю");
                     } else { // Проверка на равенство ИД
@@ -198,12 +198,12 @@ public class ItemInfo_Manager : MonoBehaviour {
             }
         } else { // ИНАЧЕ (! ВЫКЛЮЧЕН)
             if (debug) print ("[Ответ] ВЫКЛЮЧЕН");
-            Toggle asd = my_id_script.LastToggleInGroup ();
-            if (asd != null) { // проверка на "нет ни одного активного" включенного трансформа
+            Toggle lastToggle = my_id_script.LastToggleInGroup ();
+            if (lastToggle != null) { // проверка на "нет ни одного активного" включенного трансформа
                 if (debug) print ("[Проверка] не отрицателен ли id");
-                if (asd.GetComponent<MyId> ().id != 0) { // Проверка на не 0 ИД
+                if (lastToggle.GetComponent<MyId> ().id != 0) { // Проверка на не 0 ИД
                     if (debug) print ("[Проверка] сравниваю  ID");
-                    if (my_id_script.id == asd.gameObject.GetComponent<MyId> ().id) { // Проверка на равенство ИД
+                    if (my_id_script.id == lastToggle.gameObject.GetComponent<MyId> ().id) { // Проверка на равенство ИД
                         if (debug) print ("[Ответ] РАВНЫ");
                         if (debug) print ("ниче не делаю");
                     } else { // Проверка на равенство ИД

@@ -26,11 +26,11 @@ public class Liner : MonoBehaviour
     {
         if (do_do) {
             // точки линии = мировые позиции трансформов из списка
-            int items = positions_tr.Count;
+            int count = positions_tr.Count;
             // The point count is set every frame, so adding or removing transforms takes effect at
             // once; an empty list clears the line.
-            lineR.positionCount = items;
-            for (int i = 0; i < items; i++) {
+            lineR.positionCount = count;
+            for (int i = 0; i < count; i++) {
                 lineR.SetPosition (i, positions_tr[i].position);
             }
         }
