@@ -40,9 +40,8 @@ public class WaveObjectMover : MonoBehaviour
             float h2 = Mathf.Sin(thisTransformPosition.x + WeatherMaster.ioTime * 4) * 0.2f * WeatherMaster.WaveHeightMultiplyer + rnd;
             thisTransformPosition = thisPosition + new Vector3(0, (h1 + h2) * 0.5f, 0) * multiplier;
             transform.position = thisTransformPosition;
-            // 57.29578 converts radians to degrees; h2 - h1 must stay within -1..1 or Asin gives
-            // NaN.
-            transform.eulerAngles = thisRotation + new Vector3(0, 0, 57.29578f * Mathf.Asin((h2 - h1) / 1) * multiplier);
+            // h2 - h1 must stay within -1..1 or Asin gives NaN.
+            transform.eulerAngles = thisRotation + new Vector3(0, 0, Mathf.Rad2Deg * Mathf.Asin((h2 - h1) / 1) * multiplier);
             // One step per frame, after rendering.
             yield return new WaitForEndOfFrame();
         }
